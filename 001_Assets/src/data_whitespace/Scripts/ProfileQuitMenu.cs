@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// class ProfileQuitMenu
+public class ProfileQuitMenu : MonoBehaviour 
+{
+}
