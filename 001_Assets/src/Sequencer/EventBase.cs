@@ -92,7 +92,7 @@ public abstract class EventBase : MonoBehaviour{
 	
 	public bool CheckForTBubble()
 	{
-		if(m_EventType == BG_EVENT.EVENT_ASK_QUESTION)
+		if(m_EventType == BG_EVENT.EVENT_TBUBBLE)
 			return true;
 	
 		bool bFound = false;

@@ -1300,11 +1300,11 @@ public class ProfileDisplayScript : CBGInterface
 				m_ControlCenter.GameWindowRotateBack(this, "ShowNameHideBirthday", "");
 				if (PROFILESTATE.PS_QUITMENU != m_eState)
 				{
-						m_ControlCenter.GetEventMgr().SequenceStep();
+						m_ControlCenter.GetEventMgr().SequenceStep(false);
 				}
 					else
 					{
-						m_ControlCenter.GetEventMgr().SequenceStep();
+						m_ControlCenter.GetEventMgr().SequenceStep(false);
 						m_ControlCenter.GetEventMgr().SequenceStep(true);
 					}
 				}
@@ -1324,11 +1324,11 @@ public class ProfileDisplayScript : CBGInterface
 			}
 			else if (m_eState != ProfileDisplayScript.PROFILESTATE.PS_QUITMENU)
 			{
-				m_ControlCenter.GetEventMgr().SequenceStep();
+				m_ControlCenter.GetEventMgr().SequenceStep(false);
 			}
 			else
 			{
-				m_ControlCenter.GetEventMgr().SequenceStep();
+				m_ControlCenter.GetEventMgr().SequenceStep(false);
 				m_ControlCenter.GetEventMgr().SequenceStep(true);
 			}
 				break;
@@ -1340,11 +1340,11 @@ public class ProfileDisplayScript : CBGInterface
 				}
 			else if (m_eState != PROFILESTATE.PS_QUITMENU)
 			{
-				m_ControlCenter.GetEventMgr().SequenceStep();
+				m_ControlCenter.GetEventMgr().SequenceStep(false);
 			}
 			else
 			{
-				m_ControlCenter.GetEventMgr().SequenceStep();
+				m_ControlCenter.GetEventMgr().SequenceStep(false);
 				m_ControlCenter.GetEventMgr().SequenceStep(true);
 			}
 				break;
@@ -1356,11 +1356,11 @@ public class ProfileDisplayScript : CBGInterface
 				}
 			else if (m_eState != PROFILESTATE.PS_QUITMENU)
 			{
-				m_ControlCenter.GetEventMgr().SequenceStep();
+				m_ControlCenter.GetEventMgr().SequenceStep(false);
 			}
 			else
 			{
-				m_ControlCenter.GetEventMgr().SequenceStep();
+				m_ControlCenter.GetEventMgr().SequenceStep(false);
 				m_ControlCenter.GetEventMgr().SequenceStep(true);
 			}
 

@@ -6,7 +6,7 @@ using DE.Exitgames.Neutron.Client;
 
 namespace DE.Exitgames.Neutron.Client 
 {
-	public class Neutron {
+	public partial class Neutron {
 	    private const int MAX_RETRIES = 3;
 	    private const int MS_TO_KILL = 10000;
 		

@@ -276,18 +276,18 @@ public class Point_Of_View : GameLogicBase
             iCorrectAnswer = 4;
           
           buttonScript = (ButtonScript)m_Buttons[0].GetComponent( "ButtonScript" );
-          buttonScript.SetVisible( true );
+          buttonScript.SetVisible( true, true );
           m_Buttons[0].BroadcastMessage("StartAnimation");
 
           buttonScript = (ButtonScript)m_Buttons[4].GetComponent( "ButtonScript" );
-          buttonScript.SetVisible( true );
+          buttonScript.SetVisible( true, true );
           m_Buttons[4].BroadcastMessage("StartAnimation");
 
           // Add to the animation process
-	  m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[0]);
-          m_FadingInScript_Buttons.AddAnimObj(m_Buttons[0]);
-	  m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[4]);
-	  m_FadingInScript_Buttons.AddAnimObj(m_Buttons[4]);
+	  m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[0], true);
+          m_FadingInScript_Buttons.AddAnimObj(m_Buttons[0], true);
+	  m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[4], true);
+	  m_FadingInScript_Buttons.AddAnimObj(m_Buttons[4], true);
 
         }
 
@@ -302,17 +302,17 @@ public class Point_Of_View : GameLogicBase
             iCorrectAnswer = 6;
 
           buttonScript = (ButtonScript)m_Buttons[2].GetComponent( "ButtonScript" );
-          buttonScript.SetVisible( true );
+          buttonScript.SetVisible( true, true );
           m_Buttons[2].BroadcastMessage("StartAnimation");
 
           buttonScript = (ButtonScript)m_Buttons[6].GetComponent( "ButtonScript" );
-          buttonScript.SetVisible( true );
+          buttonScript.SetVisible( true, true );
           m_Buttons[6].BroadcastMessage("StartAnimation");
 
-          m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[2]);
-          m_FadingInScript_Buttons.AddAnimObj(m_Buttons[2]);
-          m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[6]);
-          m_FadingInScript_Buttons.AddAnimObj(m_Buttons[6]);
+          m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[2], true);
+          m_FadingInScript_Buttons.AddAnimObj(m_Buttons[2], true);
+          m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[6], true);
+          m_FadingInScript_Buttons.AddAnimObj(m_Buttons[6], true);
         }
       }
 
@@ -340,10 +340,10 @@ public class Point_Of_View : GameLogicBase
           if (i % 2 == 0)  // even index
           {
             buttonScript = (ButtonScript)m_Buttons[i].GetComponent( "ButtonScript" );
-            buttonScript.SetVisible( true );
+            buttonScript.SetVisible( true, true );
             m_Buttons[i].BroadcastMessage("StartAnimation");
-            m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[i]);
-            m_FadingInScript_Buttons.AddAnimObj(m_Buttons[i]);
+            m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[i], true);
+            m_FadingInScript_Buttons.AddAnimObj(m_Buttons[i], true);
           }
         }
       }
@@ -376,9 +376,9 @@ public class Point_Of_View : GameLogicBase
         for( int i = 0; i < m_Buttons.Length; i++ ) 
         {
           buttonScript = (ButtonScript)m_Buttons[i].GetComponent( "ButtonScript" );
-          buttonScript.SetVisible( true );
+          buttonScript.SetVisible( true, true );
           m_Buttons[i].BroadcastMessage("StartAnimation");
-          m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[i]);
+          m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[i], true);
         }
       }
 
@@ -445,7 +445,7 @@ public class Point_Of_View : GameLogicBase
 
       if( Convert.ToInt32( strCallback ) == m_iCorrectAnswer )
       {
-        ChallengeCompleted( true );
+        ChallengeCompleted( true, true );
         buttonScript = (ButtonScript)m_Buttons[m_iCorrectAnswer].GetComponent( "ButtonScript" );
         buttonScript.SetTrueFalseTex( true );
       }
@@ -458,7 +458,7 @@ public class Point_Of_View : GameLogicBase
         buttonScript = (ButtonScript)m_Buttons[m_iCorrectAnswer].GetComponent( "ButtonScript" );
         buttonScript.SetTrueFalseTex( true );
 
-        ChallengeCompleted( false );
+        ChallengeCompleted( false, true );
       }
 
     }
@@ -653,8 +653,8 @@ public class Point_Of_View : GameLogicBase
       {
         if( m_Buttons[i] != null )
         {
-          m_FadingOutScript_Buttons.AddAnimObj(m_Buttons[i]);
-          m_ScalingOutScript_Buttons.AddAnimObj(m_Buttons[i]);
+          m_FadingOutScript_Buttons.AddAnimObj(m_Buttons[i], true);
+          m_ScalingOutScript_Buttons.AddAnimObj(m_Buttons[i], true);
         }
       }
 
@@ -667,7 +667,7 @@ public class Point_Of_View : GameLogicBase
       for( int i = 0; i < m_Obstacles.Length; i++ )
       {
         if (m_Obstacles[i] != null)
-          m_ScalingOutScript_Obstacle.AddAnimObj(m_Obstacles[i].m_RootObject);
+          m_ScalingOutScript_Obstacle.AddAnimObj(m_Obstacles[i].m_RootObject, true);
       }
 
       m_ScalingOutScript_Obstacle.m_fDuration = f;

@@ -122,7 +122,7 @@ public abstract class CharacterControl : CBGInterface
 		{
 			return;
 		}
-		base.ButtonDown(this.m_strCharacterIdent, string.Empty);
+		base.ButtonWasDown(this.m_strCharacterIdent, string.Empty);
 	}
 
 	public void OnMouseEnter()
@@ -139,7 +139,7 @@ public abstract class CharacterControl : CBGInterface
 		{
 			return;
 		}
-		base.ButtonRelease(this.m_strCharacterIdent, string.Empty);
+		base.ButtonWasReleased(this.m_strCharacterIdent, string.Empty);
 	}
 
 	public void Update()

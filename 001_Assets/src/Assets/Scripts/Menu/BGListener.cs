@@ -274,7 +274,10 @@ public class BGListener : INeutronListener {
 
     public void LoginPlayer()
     {
-        
+        string name = m_strServerPlayerName;
+        if (m_strLanguageTag == "RUS")
+            name = m_strRemappedName;
+        m_Session.Login(name, m_strPasswd, "-");
     }
 
     /// <summary>
@@ -1032,7 +1035,7 @@ public class BGListener : INeutronListener {
         {
             m_bLogin = false;
             m_ActiveGame = null;
-            if (m_OnlineSession.GetOnlineStatus() == WS_ONLINESTATUS.WS_OS_PLAYER_SEARCH)
+            if (m_OnlineSession.GetOnlineStatus() == BG_ONLINE.ONLINE_SESSION)
             {
                 m_OnlineSession.LeaveOnlineSession(true);
                 m_OnlineSession.m_ControlCenter.m_EventMgr.TriggerEvent("Chars_ConnectionLost");

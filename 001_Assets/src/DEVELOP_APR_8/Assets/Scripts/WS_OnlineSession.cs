@@ -355,6 +355,11 @@ public class WS_OnlineSession : MonoBehaviour
 	
 	public void ConnectAndLogin(BG_ONLINE status)
 	{
+		m_OnlineStatus = status;
+		m_ProfileHandler.GetServerLoginData(ref m_strPlayername, ref m_strPasswd);
+		m_Listener.SetOnlineSessionScript(this);
+		m_Listener.SetLoginData(m_ProfileHandler.GetActiveProfile(), m_strPlayername, m_strPasswd);
+		m_Listener.EstablishConnection(ConnectionString, ServerURL, ApplicationKey);
 	}
 	
 	public void LeaveOnlineSession(bool bQuitScene)
@@ -1366,6 +1371,7 @@ public class WS_OnlineSession : MonoBehaviour
 	public void DownloadPatchFile()
 	{		
 		string patchLink =  "http://203.0.113.10/Braingame/Updates/" + m_strPatchFile;
+		patchLink = HttpSender.LocalUrl(patchLink);
 		
 		m_Download = new WWW(patchLink);
 	}

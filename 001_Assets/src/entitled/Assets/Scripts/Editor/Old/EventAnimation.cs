@@ -20,7 +20,7 @@ public class EventAnimation : EventBase
   {
 
     CharacterControl cc = null;
-    m_CharacterManager.GetCharacterControl(m_strCharIdent, out cc);
+    m_CharacterManager.GetCharacterControl(m_strCharIdent, ref cc);
 
     int iFlag = 0;
 

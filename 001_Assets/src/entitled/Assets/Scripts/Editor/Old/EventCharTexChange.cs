@@ -22,7 +22,7 @@ public class EventCharTexChange : EventBase
 
 
     CharacterControl cc = null;
-    m_CharacterManager.GetCharacterControl(m_strCharIdent, out cc);
+    m_CharacterManager.GetCharacterControl(m_strCharIdent, ref cc);
 
     if (cc != null)
       cc.ChangeCharacterTexture(m_strArea, m_Textures[iTexSelection]);

@@ -39,7 +39,7 @@ public class EventSpeechBubble : EventBase
   public override void StartEvent()
   {
     CharacterControl cc = null;
-    m_CharacterManager.GetCharacterControl(m_strCharIdent, out cc);
+    m_CharacterManager.GetCharacterControl(m_strCharIdent, ref cc);
 
     bool tmpBool = false;
 

@@ -21,7 +21,7 @@ public class EventThoughtBubble : EventBase
   public override void StartEvent()
   {
     CharacterControl cc = null;
-    m_CharacterManager.GetCharacterControl(m_strCharIdent, out cc);
+    m_CharacterManager.GetCharacterControl(m_strCharIdent, ref cc);
 
     if (m_strCharIdent.ToLower() == "prof")
     {

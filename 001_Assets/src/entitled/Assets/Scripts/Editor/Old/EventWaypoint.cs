@@ -26,7 +26,7 @@ public class EventWaypoint : EventBase
   public override void StartEvent()
   {
     CharacterControl cc = null;
-    m_CharacterManager.GetCharacterControl(m_strCharIdent, out cc);
+    m_CharacterManager.GetCharacterControl(m_strCharIdent, ref cc);
 
     if(m_Opt_StartPoint != null)
       cc.MoveCharacter(m_Opt_StartPoint, m_EndPoint, m_fDuration, m_bSlide, m_fEndRotationAngle, (int)m_AnimationScriptUsed);

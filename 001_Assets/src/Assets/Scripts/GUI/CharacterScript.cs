@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// A character of the whitespace (Prof, Robo): the component that WS_CharacterManager lists and MouseScript
+/// finds as "CharacterControl". Its thought bubbles are buttons calling back here: the duel bubble
+/// ("DUELL") accepts the duel; any other bubble ident names the control center method to run, with the
+/// bubble's param when it has one. A click on the character itself does nothing.
+/// </summary>
+public class CharacterScript : CharacterControl
+{
+	private const string DUEL_BUBBLE = "DUELL";
+
+	public override void ButtonDown(string strIdent, string strCallbackParam)
+	{
+	}
+
+	public override void ButtonRelease(string strIdent, string strCallbackParam)
+	{
+		if (strIdent == m_strCharacterIdent)
+		{
+			return;
+		}
+		if (strIdent == DUEL_BUBBLE)
+		{
+			m_ControlCenter.m_OnlineSession.AcceptDuel();
+		}
+		else if (string.IsNullOrEmpty(strCallbackParam))
+		{
+			m_ControlCenter.SendMessage(strIdent);
+		}
+		else
+		{
+			m_ControlCenter.SendMessage(strIdent, strCallbackParam);
+		}
+	}
+
+	public override void Exit(bool bRegular)
+	{
+		CleanUpBubbles();
+	}
+}

@@ -1,0 +1,4 @@
+// OnlineChallengeScript has `using Neutronds.Common.Profiles.DataProfile.DataHandling;` but uses no type of it: the namespace is empty.
+namespace Neutronds.Common.Profiles.DataProfile.DataHandling
+{
+}
