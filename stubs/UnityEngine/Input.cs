@@ -179,7 +179,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
-			Collider pointed = Scene.s_PointedCollider;
+			Collider pointed = Scene.PointedCollider;
 			if (pointed == null || !pointed.gameObject.active)
 			{
 				return false;

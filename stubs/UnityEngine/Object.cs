@@ -44,12 +44,7 @@ namespace UnityEngine
 
 		public override bool Equals(object other)
 		{
-			Object o = other as Object;
-			if (o == null && !ReferenceEquals(other, null) && !(other is Object))
-			{
-				return false;
-			}
-			return this == o;
+			return (other == null || other is Object) && this == (Object)other;
 		}
 
 		public override int GetHashCode()

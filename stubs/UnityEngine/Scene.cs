@@ -21,11 +21,14 @@
 //   Scene.Quit()                   sends OnApplicationQuit to every script.
 //
 // Blank placeholders: a public field of a script made by AddComponent that is still null after its constructor
-// gets what the scene would have put there: a script/Camera type gets the scene's existing one if there is one;
-// otherwise a placeholder (a GameObject named after the field holding the asked component; a blank Texture,
-// Material...); strings get "", lists an empty list, arrays of objects one such placeholder (the scene filled
-// them with something; the host's level table gives the lengths the code relies on), other arrays stay empty.
-// On a placeholder object only, Transform.Find and GetComponent create what they are asked for.
+// gets what the scene would have put there. A script type named in LevelScripts gets the scene's existing one
+// (or stays null until its level is loaded); another script type gets the nearest one (on the same object, or
+// on the script whose field made this placeholder), else a new placeholder; any other object a new placeholder
+// (a child object named after the field holding the asked component; a blank Texture, Material...). Fields typed
+// Component/Behaviour/MonoBehaviour stay null (callbacks the code sets). Strings get "", lists an empty list,
+// arrays of objects one placeholder item (the level table gives the lengths the code relies on), other arrays
+// an empty one; null items of object arrays get placeholders. On a placeholder object only, Transform.Find and
+// GetComponent create what they are asked for. Resources.Load answers a placeholder that is not in the scene.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,11 +59,6 @@ namespace UnityEngine
 		public static HashSet<string> LevelScripts = new HashSet<string>();
 		public static bool QuitRequested;
 		public static Collider PointedCollider;
-
-		internal static Collider s_PointedCollider
-		{
-			get { return PointedCollider; }
-		}
 
 		public static List<string> GuiButtons
 		{
@@ -209,6 +207,12 @@ namespace UnityEngine
 			go.m_bInScene = true;
 		}
 
+		internal static void Unregister(GameObject go)
+		{
+			s_listObjects.Remove(go);
+			go.m_bInScene = false;
+		}
+
 		internal static void QueueDestroy(Object obj)
 		{
 			if (Object.IsAlive(obj) && !s_listPendingDestroy.Contains(obj))
@@ -236,8 +240,7 @@ namespace UnityEngine
 				{
 					c.m_bDestroyed = true;
 				}
-				s_listObjects.Remove(go);
-				go.m_bInScene = false;
+				Unregister(go);
 			}
 			else if (component != null && !(component is Transform))
 			{
@@ -322,8 +325,7 @@ namespace UnityEngine
 				GameObject go = CreatePlaceholder(strName);
 				if (!bInScene)
 				{
-					s_listObjects.Remove(go);
-					go.m_bInScene = false;
+					Unregister(go);
 				}
 				if (type == typeof(GameObject))
 				{
@@ -444,10 +446,12 @@ namespace UnityEngine
 			{
 				for (GameObject go = owner.m_GameObject; go != null; go = go.m_PlaceholderOwner != null ? go.m_PlaceholderOwner.m_GameObject : null)
 				{
-					Component near = go.FindComponent(type);
-					if (near != null)
+					foreach (Component near in go.m_listComponents)
 					{
-						return near;
+						if (near != owner && type.IsInstanceOfType(near))
+						{
+							return near;
+						}
 					}
 				}
 				if (type.IsAbstract)

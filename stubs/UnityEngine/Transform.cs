@@ -152,6 +152,10 @@ namespace UnityEngine
 					next = Scene.CreatePlaceholder(strPart).transform;
 					next.m_GameObject.m_bActive = current.m_GameObject.m_bActive;
 					next.m_GameObject.m_PlaceholderOwner = current.m_GameObject.m_PlaceholderOwner;
+					if (!current.m_GameObject.m_bInScene)
+					{
+						Scene.Unregister(next.m_GameObject);
+					}
 					next.SetParentLocal(current);
 				}
 				current = next;

@@ -1,13 +1,15 @@
 // Stands in for the Unity player: the program's start. Opens the boot level (object "Root" with ResourceLoader),
-// runs the frames and is the screen, mouse and keyboard of the game as a text console:
-//   look                 what is visible: texts of TextMeshes/GUITexts, GUI buttons of the last OnGUI, and the
-//                        buttons that can be clicked (ident and parameter)
+// runs the frames (0.05 s of game time each; 5 s for the boot) and is the screen, mouse and keyboard of the game
+// as a text console:
+//   look                 what is shown, by top object: texts of TextMeshes/GUITexts and the buttons that can be
+//                        clicked (ident and parameter); then the GUI buttons of the last OnGUI. Inactive objects,
+//                        switched-off renderers and objects moved 1000 or more away count as hidden.
 //   click IDENT [PARAM]  points the mouse at that button, presses and releases the left button
 //   gui TEXT             presses the OnGUI button with that text or tooltip
 //   key KEYCODE          presses and releases a key (UnityEngine.KeyCode name, e.g. Return, Escape, F4)
 //   type TEXT            types the text key by key
-//   wait SECONDS         runs frames for that much game time
-//   quit                 sends OnApplicationQuit and ends the program
+//   wait SECONDS         runs frames for that much game time (click, gui, key and type run 1 s after their input)
+//   quit                 sends OnApplicationQuit and ends the program (so does Application.Quit)
 // Commands come from stdin; a file given as argument is played first (its lines are echoed), then stdin is read.
 // The end of stdin quits as well. Every Debug.Log/LogError line is printed by the engine stand-in.
 using System;
@@ -59,7 +61,19 @@ namespace UnityPlayer
 				strArg = strCommand.Substring(iSpace + 1).Trim();
 				strCommand = strCommand.Substring(0, iSpace);
 			}
-			switch (strCommand.ToLowerInvariant())
+			try
+			{
+				Execute(strCommand.ToLowerInvariant(), strArg);
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("cannot run " + strLine + ": " + e.Message);
+			}
+		}
+
+		private static void Execute(string strCommand, string strArg)
+		{
+			switch (strCommand)
 			{
 				case "":
 					break;
