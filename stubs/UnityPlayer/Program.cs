@@ -29,29 +29,41 @@ namespace UnityPlayer
 
 		public static int Main(string[] args)
 		{
-			LevelTable table = new LevelTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Levels.txt"));
-			Scene.LevelLoader = table.Load;
-			Scene.LevelScripts.UnionWith(table.LevelScripts());
-			Application.LoadLevelAdditive(BOOT_LEVEL);
-			Run(BOOT_TIME);
+			Boot();
 			if (args.Length > 0)
 			{
 				foreach (string strLine in File.ReadAllLines(args[0]))
 				{
+					if (Scene.QuitRequested)
+					{
+						break;
+					}
 					Console.WriteLine("> " + strLine);
 					Execute(strLine);
 				}
 			}
 			string strCommand;
-			while ((strCommand = Console.ReadLine()) != null)
+			while (!Scene.QuitRequested && (strCommand = Console.ReadLine()) != null)
 			{
 				Execute(strCommand);
 			}
-			Quit();
+			Scene.Quit();
+			Environment.Exit(0);
 			return 0;
 		}
 
-		private static void Execute(string strLine)
+		/// <summary>Opens the boot level and runs the boot steps (the tests start the game here too).</summary>
+		public static void Boot()
+		{
+			LevelTable table = new LevelTable(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Levels.txt"));
+			Scene.LevelLoader = table.Load;
+			Scene.LevelScripts.UnionWith(table.LevelScripts());
+			Application.LoadLevelAdditive(BOOT_LEVEL);
+			Run(BOOT_TIME);
+		}
+
+		/// <summary>Runs one console command; after quit (or Application.Quit) Scene.QuitRequested is set.</summary>
+		public static void Execute(string strLine)
 		{
 			string strCommand = strLine.Trim();
 			string strArg = "";
@@ -102,7 +114,7 @@ namespace UnityPlayer
 					Run(float.Parse(strArg, System.Globalization.CultureInfo.InvariantCulture));
 					break;
 				case "quit":
-					Quit();
+					Scene.QuitRequested = true;
 					break;
 				default:
 					Console.WriteLine("unknown command: " + strCommand + " (look, click, gui, key, type, wait, quit)");
@@ -117,15 +129,9 @@ namespace UnityPlayer
 				Scene.Frame(FRAME_TIME);
 				if (Scene.QuitRequested)
 				{
-					Quit();
+					return;
 				}
 			}
-		}
-
-		private static void Quit()
-		{
-			Scene.Quit();
-			Environment.Exit(0);
 		}
 
 		/// <summary>A key press: one frame with the KeyDown event, one with its KeyUp.</summary>
