@@ -29,7 +29,7 @@ public class NeutronServer
 	// the challenge served: ident, from, to, type (0 = single players), difficulty area, games with task counts
 	private const string CHALLENGE = "challenge_01";
 	private static readonly string[] CHALLENGE_GAMES = { "01_calc_simple_calc", "5", "03_mem_picture_sequence", "5",
-		"02_logic_form_counting", "5", "04_vis_colordots", "5" };
+		"01_logic_rock_paper_scissors", "5", "05_vis_point_of_view", "5" };
 	// intro texts by language index (1-based; others get the first)
 	private static readonly string[][] CHALLENGE_TEXTS = {
 		new string[] { "A new online challenge is here!", "Four games, five tasks each. Show the world your brain!" },
@@ -37,7 +37,7 @@ public class NeutronServer
 
 	private class User
 	{
-		public string m_strName, m_strPassword, m_strUserId;
+		public string m_strName, m_strPassword, m_strUserId, m_strSubscription;
 		public bool m_bOnline;
 		public List<User> m_Buddies = new List<User>();
 		public Hashtable m_Properties = new Hashtable();
@@ -186,17 +186,24 @@ public class NeutronServer
 					user.m_strUserId = (m_iNextId++).ToString();
 					m_UsersByName[strName] = user;
 				}
-				else if (user == null || user.m_strPassword != (string)par[P_PASSWORD])
+				else
 				{
-					int iCode = user == null ? RC_NOT_REGISTERED : RC_WRONG_PASSWORD;
-					user = null;
-					return iCode;
+					// a name logged in on another installation (another subscription id) is "already logged in"
+					int iCode = user == null ? RC_NOT_REGISTERED : user.m_strPassword != (string)par[P_PASSWORD] ? RC_WRONG_PASSWORD
+						: user.m_bOnline && user.m_strSubscription != (string)par[P_SUBSID] ? RC_ALREADY_REGISTERED : 0;
+					if (iCode != 0)
+					{
+						user = null;
+						return iCode;
+					}
 				}
 				byte[] sid = Guid.NewGuid().ToByteArray();
 				m_UsersBySid[Convert.ToBase64String(sid)] = user;
 				user.m_bOnline = true;
 				ret[P_SID] = SupportClass.ToSByteArray(sid);
-				ret[P_SUBSID] = "sub" + user.m_strUserId;
+				// one subscription id per installation: the client keeps it and sends it with each login
+				user.m_strSubscription = (string)par[P_SUBSID] != "" ? (string)par[P_SUBSID] : "sub" + (m_iNextId++);
+				ret[P_SUBSID] = user.m_strSubscription;
 				int iOnline = 0;
 				foreach (User u in m_UsersByName.Values)
 				{

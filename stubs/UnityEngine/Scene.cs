@@ -5,13 +5,15 @@
 //   Scene.Frame(float fDeltaTime)  runs one frame: Start (once, before the first Update), FixedUpdate, Update,
 //                                  OnGUI on the enabled scripts of active objects; then loads the levels asked
 //                                  for by Application.LoadLevelAdditive and destroys what Destroy was called on.
-//   Scene.Clear()                  removes every object; resets time, input, pending levels and quit request.
+//   Scene.Clear()                  removes every object; resets time, input, pending levels, level scripts, quit.
 //   Scene.LevelLoader              set by the host: level name -> creates that level's objects (new GameObject,
 //                                  AddComponent). Their scripts get placeholders and Awake once the level is made.
 //   Scene.Objects()                the objects of the scene now (for the host's screen).
 //   Scene.CreatePlaceholder(name)  a new scene object that is a blank placeholder (see below).
 //   Scene.LevelScripts             names of the scripts the levels hold once (managers, level roots): a field of
 //                                  such a type gets the scene's existing one, or stays null until its level loads.
+//   Scene.LeaveEmpty(c, strField)  that field of a script the level loader makes was left empty in the scene: it
+//                                  stays null (the code looks the object up itself).
 //   Scene.SetMouse(pos, bDown)     Input.mousePosition and Input.GetMouseButton(0).
 //   Scene.PointedCollider          the collider Physics.Raycast hits (null: nothing under the mouse).
 //   Scene.SetEvent(e)              Event.current for the next frame only (afterwards a Repaint event).
@@ -24,7 +26,8 @@
 // gets what the scene would have put there. A script type named in LevelScripts gets the scene's existing one
 // (or stays null until its level is loaded); another script type gets the nearest one (on the same object, or
 // on the script whose field made this placeholder), else a new placeholder; any other object a new placeholder
-// (a child object named after the field holding the asked component; a blank Texture, Material...). Fields typed
+// (a child object named after the field holding the asked component; a blank Texture, Material... without a
+// name, as it shows no picture of the game's). Fields typed
 // Component/Behaviour/MonoBehaviour stay null (callbacks the code sets). Strings get "", lists an empty list,
 // arrays of objects one placeholder item (the level table gives the lengths the code relies on), other arrays
 // an empty one; null items of object arrays get placeholders. On a placeholder object only, Transform.Find and
@@ -46,6 +49,7 @@ namespace UnityEngine
 		private static int s_iBatchDepth;
 		private static List<Component> s_listBatch = new List<Component>();
 		private static HashSet<Component> s_setToFill = new HashSet<Component>();
+		private static List<KeyValuePair<Component, string>> s_listLeftEmpty = new List<KeyValuePair<Component, string>>();
 		private static Dictionary<string, Type> s_dicTypes = new Dictionary<string, Type>();
 		private static Dictionary<string, MethodInfo[]> s_dicMethods = new Dictionary<string, MethodInfo[]>();
 
@@ -140,6 +144,7 @@ namespace UnityEngine
 			s_listPendingLevels.Clear();
 			s_listBatch.Clear();
 			s_setToFill.Clear();
+			s_listLeftEmpty.Clear();
 			s_iBatchDepth = 0;
 			Time.s_fTime = 0f;
 			Time.s_fDeltaTime = 0f;
@@ -150,6 +155,7 @@ namespace UnityEngine
 			s_strPressedGuiButton = null;
 			s_listGuiButtons.Clear();
 			QuitRequested = false;
+			LevelScripts.Clear();
 		}
 
 		public static void Quit()
@@ -306,6 +312,11 @@ namespace UnityEngine
 			}
 		}
 
+		public static void LeaveEmpty(Component c, string strField)
+		{
+			s_listLeftEmpty.Add(new KeyValuePair<Component, string>(c, strField));
+		}
+
 		public static GameObject CreatePlaceholder(string strName)
 		{
 			GameObject go = new GameObject(strName);
@@ -392,7 +403,7 @@ namespace UnityEngine
 					}
 					object value = f.GetValue(c);
 					Array array = value as Array;
-					if (value == null)
+					if (value == null && !s_listLeftEmpty.Remove(new KeyValuePair<Component, string>(c, f.Name)))
 					{
 						f.SetValue(c, BlankValue(f.FieldType, f.Name, c));
 					}
@@ -471,7 +482,8 @@ namespace UnityEngine
 					return null;
 				}
 			}
-			Object blank = CreateBlank(type, strName, true, owner);
+			bool bObject = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			Object blank = CreateBlank(type, bObject ? strName : "", true, owner);
 			GameObject goBlank = blank is Component ? ((Component)blank).m_GameObject : blank as GameObject;
 			if (goBlank != null)
 			{

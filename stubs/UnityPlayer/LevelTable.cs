@@ -2,9 +2,11 @@
 // Levels.txt holds one object a line: "level | object path | components | settings".
 //   components: script or built-in names ("TextMesh", "Collider", "Light"...); "Placeholder" makes the object a
 //               blank placeholder (children and components asked for are created, see Scene.cs).
-//   settings:   field=value for a field of one of the object's components: text, number, enum, the path of an
-//               object of this level for a reference, for an array its length or its items "a,b,c"; and
-//               position=x,y,z.
+//   settings:   field=value for that field of each of the object's components that has it: text, number, enum,
+//               the path of an object of this level for a reference, the name of the picture for a texture (a
+//               blank one so named), for an array its length or its items "a,b,c", nothing for a reference the
+//               scene left empty (it stays null, see Scene.LeaveEmpty); and position=x,y,z,
+//               rotation=x,y,z (euler angles), vertices=N (the vertex count of the object's mesh).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -102,20 +104,38 @@ namespace UnityPlayer
 			string strValue = strSetting.Substring(strField.Length + 1);
 			if (strField == "position")
 			{
-				string[] astrXyz = strValue.Split(',');
-				go.transform.localPosition = new Vector3(Number(astrXyz[0]), Number(astrXyz[1]), Number(astrXyz[2]));
+				go.transform.localPosition = Xyz(strValue);
 				return;
 			}
+			if (strField == "rotation")
+			{
+				go.transform.localEulerAngles = Xyz(strValue);
+				return;
+			}
+			if (strField == "vertices")
+			{
+				((MeshFilter)go.GetComponent(typeof(MeshFilter))).mesh.vertices = new Vector3[int.Parse(strValue)];
+				return;
+			}
+			bool bFound = false;
 			foreach (Component c in go.GetComponentsInChildren(typeof(Component)))
 			{
 				FieldInfo f = c.gameObject == go ? c.GetType().GetField(strField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
-				if (f != null)
+				if (f != null && strValue == "" && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+				{
+					Scene.LeaveEmpty(c, strField);
+					bFound = true;
+				}
+				else if (f != null)
 				{
 					f.SetValue(c, Value(f.FieldType, strValue, dicObjects));
-					return;
+					bFound = true;
 				}
 			}
-			Debug.LogError("Level table: no field " + strField + " on " + go.name);
+			if (!bFound)
+			{
+				Debug.LogError("Level table: no field " + strField + " on " + go.name);
+			}
 		}
 
 		private static object Value(Type type, string strValue, Dictionary<string, GameObject> dicObjects)
@@ -147,6 +167,12 @@ namespace UnityPlayer
 			{
 				return Convert.ChangeType(strValue, type, CultureInfo.InvariantCulture);
 			}
+			if (typeof(Texture).IsAssignableFrom(type))
+			{
+				UnityEngine.Object picture = (UnityEngine.Object)Activator.CreateInstance(type);
+				picture.name = strValue;
+				return picture;
+			}
 			GameObject target = dicObjects.ContainsKey(strValue) ? dicObjects[strValue] : GameObject.Find(strValue);
 			if (type == typeof(GameObject))
 			{
@@ -163,6 +189,12 @@ namespace UnityPlayer
 				throw new ArgumentException("Level table: unknown component " + strName);
 			}
 			return type;
+		}
+
+		private static Vector3 Xyz(string strValue)
+		{
+			string[] astrXyz = strValue.Split(',');
+			return new Vector3(Number(astrXyz[0]), Number(astrXyz[1]), Number(astrXyz[2]));
 		}
 
 		private static float Number(string strValue)

@@ -1,17 +1,23 @@
 // Stands in for the Unity player: the program's start. Opens the boot level (object "Root" with ResourceLoader),
 // runs the frames (0.05 s of game time each; 5 s for the boot) and is the screen, mouse and keyboard of the game
 // as a text console:
-//   look                 what is shown, by top object: texts of TextMeshes/GUITexts and the buttons that can be
-//                        clicked (ident and parameter); then the GUI buttons of the last OnGUI. Inactive objects,
-//                        switched-off renderers and objects moved 1000 or more away count as hidden.
-//   click IDENT [PARAM]  points the mouse at that button, presses and releases the left button
+//   look                 what is shown, by top object: texts of TextMeshes/GUITexts, the buttons that can be
+//                        clicked (ident and parameter) and the pictures (object and texture name; blank ones have
+//                        none); then what each camera sees of the pictures ("view of"), and the GUI buttons of the
+//                        last OnGUI. Inactive objects, switched-off or fully transparent renderers and objects moved
+//                        1000 or more away count as hidden.
+//   click IDENT [PARAM]  points the mouse at that button (or character, "character: IDENT" in look), presses and
+//                        releases the left button
+//   hover [IDENT [PARAM]] points the mouse at that button or character without pressing (tooltips); with no
+//                        ident, at nothing
 //   gui TEXT             presses the OnGUI button with that text or tooltip
 //   key KEYCODE          presses and releases a key (UnityEngine.KeyCode name, e.g. Return, Escape, F4)
 //   type TEXT            types the text key by key
-//   wait SECONDS         runs frames for that much game time (click, gui, key and type run 1 s after their input)
+//   wait SECONDS         runs frames for that much game time (click, hover, gui, key, type run 1 s after their input)
 //   quit                 sends OnApplicationQuit and ends the program (so does Application.Quit)
 // Commands come from stdin; a file given as argument is played first (its lines are echoed), then stdin is read.
 // The end of stdin quits as well. Every Debug.Log/LogError line is printed by the engine stand-in.
+// With BRAINGAME_REALTIME=1 the frames keep pace with real time (for two programs playing together online).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,7 +31,13 @@ namespace UnityPlayer
 		private const float BOOT_TIME = 5f;
 		private const float SETTLE_TIME = 1f;
 		private const float FAR_AWAY = 1000f;
+		private const float VIEW_HEIGHT = 0.577f;
+		private const float VIEW_ASPECT = 4f / 3f;
 		private const string BOOT_LEVEL = "Boot";
+
+		/// <summary>BRAINGAME_REALTIME=1: the frames keep pace with real time, as in Unity (two programs that play
+		/// together over the network need it); otherwise they run as fast as they can.</summary>
+		private static readonly bool s_bRealTime = Environment.GetEnvironmentVariable("BRAINGAME_REALTIME") == "1";
 
 		public static int Main(string[] args)
 		{
@@ -95,6 +107,9 @@ namespace UnityPlayer
 				case "click":
 					Click(strArg);
 					break;
+				case "hover":
+					Hover(strArg);
+					break;
 				case "gui":
 					Scene.PressGuiButton(strArg);
 					Run(SETTLE_TIME);
@@ -117,19 +132,25 @@ namespace UnityPlayer
 					Scene.QuitRequested = true;
 					break;
 				default:
-					Console.WriteLine("unknown command: " + strCommand + " (look, click, gui, key, type, wait, quit)");
+					Console.WriteLine("unknown command: " + strCommand + " (look, click, hover, gui, key, type, wait, quit)");
 					break;
 			}
 		}
 
 		private static void Run(float fSeconds)
 		{
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 			for (float fTime = 0f; fTime < fSeconds; fTime += FRAME_TIME)
 			{
 				Scene.Frame(FRAME_TIME);
 				if (Scene.QuitRequested)
 				{
 					return;
+				}
+				int iAhead = (int)((fTime + FRAME_TIME) * 1000f - clock.ElapsedMilliseconds);
+				if (s_bRealTime && iAhead > 0)
+				{
+					System.Threading.Thread.Sleep(iAhead);
 				}
 			}
 		}
@@ -167,6 +188,32 @@ namespace UnityPlayer
 
 		private static void Click(string strArg)
 		{
+			Collider collider = Pointable(strArg);
+			if (collider == null)
+			{
+				return;
+			}
+			Vector3 vMouse = new Vector3(Screen.width / 2, Screen.height / 2, 0f);
+			Scene.PointedCollider = collider;
+			Scene.SetMouse(vMouse, false);
+			Scene.Frame(FRAME_TIME);
+			Scene.SetMouse(vMouse, true);
+			Scene.Frame(FRAME_TIME);
+			Scene.SetMouse(vMouse, false);
+			Run(SETTLE_TIME);
+		}
+
+		/// <summary>Points the mouse at that button or character without pressing; with no ident, at nothing.</summary>
+		private static void Hover(string strArg)
+		{
+			Scene.PointedCollider = strArg == "" ? null : Pointable(strArg);
+			Scene.SetMouse(new Vector3(Screen.width / 2, Screen.height / 2, 0f), false);
+			Run(SETTLE_TIME);
+		}
+
+		/// <summary>The collider of the visible button (IDENT [PARAM]) or character (IDENT), else null.</summary>
+		private static Collider Pointable(string strArg)
+		{
 			string[] astrArgs = strArg.Split(new char[] { ' ' }, 2);
 			foreach (ButtonScript button in Own<ButtonScript>())
 			{
@@ -176,20 +223,19 @@ namespace UnityPlayer
 					if (collider == null)
 					{
 						Console.WriteLine("button " + strArg + " has no collider");
-						return;
 					}
-					Vector3 vMouse = new Vector3(Screen.width / 2, Screen.height / 2, 0f);
-					Scene.PointedCollider = collider;
-					Scene.SetMouse(vMouse, false);
-					Scene.Frame(FRAME_TIME);
-					Scene.SetMouse(vMouse, true);
-					Scene.Frame(FRAME_TIME);
-					Scene.SetMouse(vMouse, false);
-					Run(SETTLE_TIME);
-					return;
+					return collider;
+				}
+			}
+			foreach (CharacterControl character in Own<CharacterControl>())
+			{
+				if (character.m_strCharacterIdent == strArg && IsVisible(character.gameObject))
+				{
+					return character.m_CharacterCollider;
 				}
 			}
 			Console.WriteLine("no visible button " + strArg);
+			return null;
 		}
 
 		/// <summary>Prints what is shown, grouped by the top objects of the scene.</summary>
@@ -207,6 +253,7 @@ namespace UnityPlayer
 					TextMesh textMesh = c as TextMesh;
 					GUIText guiText = c as GUIText;
 					ButtonScript button = c as ButtonScript;
+					CharacterControl character = c as CharacterControl;
 					if (!IsVisible(c.gameObject))
 					{
 						continue;
@@ -223,11 +270,27 @@ namespace UnityPlayer
 					{
 						listShown.Add("  button: " + button.m_strIdent + " " + button.m_strCallbackParam);
 					}
+					else if (character != null)
+					{
+						listShown.Add("  character: " + character.m_strCharacterIdent);
+					}
+					else if (c is Renderer && Picture(c.gameObject) != "")
+					{
+						listShown.Add("  picture: " + c.gameObject.name + " " + Picture(c.gameObject));
+					}
 				}
 				if (listShown.Count > 0)
 				{
 					Console.WriteLine(go.name + ":");
 					listShown.ForEach(Console.WriteLine);
+				}
+			}
+			foreach (Camera camera in Own<Camera>())
+			{
+				List<string> listSeen = View(camera);
+				if (camera.enabled && IsVisible(camera.gameObject) && listSeen.Count > 0)
+				{
+					Console.WriteLine("view of " + camera.name + ": " + string.Join(", ", listSeen.ToArray()));
 				}
 			}
 			foreach (string strGui in Scene.GuiButtons)
@@ -236,7 +299,41 @@ namespace UnityPlayer
 			}
 		}
 
-		/// <summary>Shown: active, its renderer (if any) on, and not moved far away.</summary>
+		/// <summary>The name of the picture (texture) an object's renderer shows, "" for none or a blank one.</summary>
+		private static string Picture(GameObject go)
+		{
+			foreach (Renderer renderer in Own<Renderer>(go))
+			{
+				Texture texture = renderer.material.mainTexture;
+				return texture != null ? texture.name : "";
+			}
+			return "";
+		}
+
+		/// <summary>
+		/// What a camera sees: the shown pictures in its field of view (60 degrees high, 4:3), left to right, each
+		/// with its place in the camera's image (y from -1 to 1, up positive; x in the same unit, -1.33 to 1.33).
+		/// </summary>
+		private static List<string> View(Camera camera)
+		{
+			Quaternion q = camera.transform.rotation;
+			Quaternion qInverse = new Quaternion(-q.x, -q.y, -q.z, q.w);
+			SortedList<float, string> listSeen = new SortedList<float, string>();
+			foreach (Renderer renderer in Own<Renderer>())
+			{
+				Vector3 v = qInverse * (renderer.transform.position - camera.transform.position);
+				float fX = v.x / v.z / VIEW_HEIGHT;
+				float fY = v.y / v.z / VIEW_HEIGHT;
+				string strSeen = Picture(renderer.gameObject) + string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.00}, {1:0.00})", fX, fY);
+				if (v.z > 0f && Math.Abs(fX) <= VIEW_ASPECT && Math.Abs(fY) <= 1f && IsVisible(renderer.gameObject) && Picture(renderer.gameObject) != "" && !listSeen.ContainsValue(strSeen))
+				{
+					listSeen.Add(fX + listSeen.Count * 1e-6f, strSeen); // the count keeps pictures at one place apart
+				}
+			}
+			return new List<string>(listSeen.Values);
+		}
+
+		/// <summary>Shown: active, its renderer (if any) on and not fully transparent, and not moved far away.</summary>
 		private static bool IsVisible(GameObject go)
 		{
 			Vector3 v = go.transform.position;
@@ -246,7 +343,7 @@ namespace UnityPlayer
 			}
 			foreach (Renderer renderer in Own<Renderer>(go))
 			{
-				return renderer.enabled;
+				return renderer.enabled && !(renderer.material.color.a <= 0f);
 			}
 			return true;
 		}

@@ -103,7 +103,7 @@ namespace Braingame.Tests
 			handler.SetScore(GAME, 800);
 			handler.SetScore(GAME, 1200);
 			handler.SetScore("02_calc_nearest_neighbour", 300);
-			Assert.Equal(new[] { 800, 1200 }, Array.ConvertAll(handler.GetScores(GAME), s => s.score));
+			Assert.Equal(new[] { 1200, 800 }, Array.ConvertAll(handler.GetScores(GAME), s => s.score));
 			Assert.Equal(new[] { 1200, 800, 0 }, Array.ConvertAll(handler.GetTopScores(GAME), s => s.score));
 			Assert.Equal("02_calc_nearest_neighbour", handler.GetLastGamePlayed());
 

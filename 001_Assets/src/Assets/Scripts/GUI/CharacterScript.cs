@@ -2,9 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// A character of the whitespace (Prof, Robo): the component that WS_CharacterManager lists and MouseScript
-/// finds as "CharacterControl". Its thought bubbles are buttons calling back here: the duel bubble
+/// finds as "CharacterControl". Clicks on it and on its thought bubbles (buttons calling back here) go to the
+/// control center: a click on the character triggers the scene's event named after it; the duel bubble
 /// ("DUELL") accepts the duel; any other bubble ident names the control center method to run, with the
-/// bubble's param when it has one. A click on the character itself does nothing.
+/// bubble's param when it has one.
 /// </summary>
 public class CharacterScript : CharacterControl
 {
@@ -18,9 +19,9 @@ public class CharacterScript : CharacterControl
 	{
 		if (strIdent == m_strCharacterIdent)
 		{
-			return;
+			m_ControlCenter.TriggerEvent(strIdent);
 		}
-		if (strIdent == DUEL_BUBBLE)
+		else if (strIdent == DUEL_BUBBLE)
 		{
 			m_ControlCenter.m_OnlineSession.AcceptDuel();
 		}

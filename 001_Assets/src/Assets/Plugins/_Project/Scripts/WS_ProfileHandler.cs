@@ -262,10 +262,10 @@ public class WS_ProfileHandler : MonoBehaviour
 		Set("last_game", strIdent);
 	}
 
-	/// <summary>All plays of the game, oldest first.</summary>
+	/// <summary>All plays of the game, the latest first (PlayerStatistics takes [0] as the current one).</summary>
 	public ScoreData[] GetScores(string strIdent)
 	{
-		return GetEntries(m_dicActive, "scores_" + strIdent).ToArray();
+		return LatestFirst(GetEntries(m_dicActive, "scores_" + strIdent));
 	}
 
 	/// <summary>Best first, padded with empty scores to at least three.</summary>
@@ -370,10 +370,16 @@ public class WS_ProfileHandler : MonoBehaviour
 		return GetDate(m_dicActive, "daily_date").Date != DateTime.Today;
 	}
 
-	/// <summary>All daily test results, oldest first.</summary>
+	/// <summary>All daily test results, the latest first (WS_ControlCenter checks [0] for today's test).</summary>
 	public ScoreData[] GetDailyScores()
 	{
-		return GetEntries(m_dicActive, DAILY).ToArray();
+		return LatestFirst(GetEntries(m_dicActive, DAILY));
+	}
+
+	private static ScoreData[] LatestFirst(List<ScoreData> listEntries)
+	{
+		listEntries.Reverse();
+		return listEntries.ToArray();
 	}
 
 	/// <summary>The daily test result iIdx tests back (0: the last one, the "brain capacity").</summary>

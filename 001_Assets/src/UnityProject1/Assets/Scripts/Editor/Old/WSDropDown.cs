@@ -47,7 +47,7 @@ public class DropdownScript : CBGInterface
   Vector3 m_StepSize;
   Vector3 ScrollSpeedPerSecond;
 
-  List<ButtonScript> m_ListEntrys;
+  List<ButtonScript> m_ListEntrys = new List<ButtonScript>();
   
 	// Use this for initialization
 	void Start () 
