@@ -168,10 +168,11 @@ namespace UnityEngine
 		private string m_strText = "";
 		private Font m_Font;
 
+		/// <summary>The engine keeps the text natively: null is stored as "".</summary>
 		public string text
 		{
 			get { return m_strText; }
-			set { m_strText = value; }
+			set { m_strText = value ?? ""; }
 		}
 
 		public Font font

@@ -1,9 +1,14 @@
-// Tests of the online features through WS_OnlineSession, BGListener and the Neutron client, talking over HTTP
-// to the server stand-in (stubs/NeutronServer), started in-process on a free port for each test.
+// The online jobs, played from the program's start (GameRun) against the server stand-in (stubs/NeutronServer),
+// started in-process on a free port for each test. A second player is either a second client of the real classes
+// in this process (WS_OnlineSession, BGListener: the Neutron client is static, so the test hands it from one
+// player to the other, as two machines would each have their own) or a second Braingame.exe.
+// This is the demo build: the profile screen deletes every profile and its Start button creates "Player".
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using DE.Exitgames.Neutron.Client;
 using UnityEngine;
@@ -14,24 +19,16 @@ namespace Braingame.Tests
 	[Collection("Engine")]
 	public class NeutronTests : IDisposable
 	{
-		private const string PREFIX = "NTx";
 		private const string PATCH = "drk_patch_103.zip";
+		private const string SUBSCRIPTION = "recordStore.txt";
 		private readonly string m_strFolder = Path.Combine(HelperFunctions.GetCurrentDirectory(), "Profiles");
-		private readonly string m_strPatchFolder = Path.Combine(Path.GetTempPath(), "NTxPatches");
-		private readonly NeutronServer m_Server;
+		private readonly string m_strTemp = Path.Combine(Path.GetTempPath(), "NeutronTests" + Guid.NewGuid().ToString("N"));
+		private NeutronServer m_Server;
 
 		public NeutronTests()
 		{
-			DeleteTestFiles();
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int iPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Directory.CreateDirectory(m_strPatchFolder);
-			File.WriteAllBytes(Path.Combine(m_strPatchFolder, PATCH), new byte[] { 80, 75, 5, 6, 0, 1, 2 });
-			m_Server = new NeutronServer(iPort, "103", m_strPatchFolder);
-			m_Server.Start();
-			Environment.SetEnvironmentVariable("BRAINGAME_SERVER", "http://127.0.0.1:" + iPort);
+			File.Delete(SUBSCRIPTION);
+			Directory.CreateDirectory(m_strTemp);
 		}
 
 		public void Dispose()
@@ -40,50 +37,73 @@ namespace Braingame.Tests
 			Neutron.ShutdownSender();
 			m_Server.Stop();
 			Scene.Clear();
-			DeleteTestFiles();
-			Directory.Delete(m_strPatchFolder, true);
-		}
-
-		private void DeleteTestFiles()
-		{
-			foreach (string strFile in Directory.Exists(m_strFolder) ? Directory.GetFiles(m_strFolder, PREFIX + "*") : new string[0])
+			foreach (string strFile in Directory.GetFiles(m_strFolder, "*.profile"))
 			{
 				File.Delete(strFile);
 			}
 			File.Delete(PATCH);
+			File.Delete(SUBSCRIPTION);
+			Directory.Delete(m_strTemp, true);
 		}
 
-		/// <summary>A new start of the game's online part for a profile, created as ProfileDisplayScript creates one.</summary>
+		/// <summary>The server stand-in announcing that version, serving the patches of the temporary folder.</summary>
+		private void StartServer(string strVersion)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int iPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			File.WriteAllBytes(Path.Combine(m_strTemp, PATCH), new byte[] { 80, 75, 5, 6, 1, 2, 3 });
+			m_Server = new NeutronServer(iPort, strVersion, m_strTemp);
+			m_Server.Start();
+			Environment.SetEnvironmentVariable("BRAINGAME_SERVER", "http://127.0.0.1:" + iPort);
+		}
+
+		/// <summary>Starts the game and leaves the profile screen with a new profile, as a new user does.</summary>
+		private static WS_OnlineSession StartGameAndLogIn()
+		{
+			GameRun.Start();
+			GameRun.Play("click ProfileCreationButton");
+			WS_OnlineSession session = (WS_OnlineSession)GameObject.Find("WS_OnlineSession").GetComponent(typeof(WS_OnlineSession));
+			RunUntil(() => session.IsUserLoggedIn() && session.GetChallengeName() != "");
+			return session;
+		}
+
+		/// <summary>A second player's client on another machine: its own profile, listener and Neutron session.</summary>
 		private static WS_OnlineSession StartClient(string strProfile)
 		{
-			GameObject go = new GameObject("WS_OnlineSession");
+			GameObject go = new GameObject("SecondPlayer");
 			WS_ProfileHandler handler = go.AddComponent<WS_ProfileHandler>();
-			if (handler.ProfileExists(strProfile))
-			{
-				handler.SetActiveProfile(strProfile);
-			}
-			else
-			{
-				handler.CreateProfile(strProfile);
-				handler.SetServerLoginData(strProfile, "");
-			}
+			handler.CreateProfile(strProfile);
+			handler.SetServerLoginData(strProfile, "");
 			WS_OnlineSession session = go.AddComponent<WS_OnlineSession>();
-			Scene.Frame(0.02f);
+			Scene.Frame(0.05f);
+			session.ConnectAndLogin(BG_ONLINE.ONLINE_IDLE);
+			RunUntil(session.IsUserLoggedIn);
 			return session;
+		}
+
+		/// <summary>Hands the static Neutron client to a player, who polls at once.</summary>
+		private static void Use(WS_OnlineSession player, NeutronSession neutronSession)
+		{
+			RunUntil(() => Neutron.sendQueue.Count == 0 && !Neutron.IsWaiting());
+			Neutron.activeSession = neutronSession;
+			Neutron.callbackListener = player.GetListener();
+			Neutron.timeOfNextPoll = 0;
 		}
 
 		private static void RunUntil(Func<bool> condition)
 		{
-			DateTime end = DateTime.Now.AddSeconds(20);
+			DateTime end = DateTime.Now.AddSeconds(30);
 			while (!condition() && DateTime.Now < end)
 			{
-				Scene.Frame(0.02f);
-				Thread.Sleep(5);
+				Scene.Frame(0.05f);
+				Thread.Sleep(2);
 			}
 			Assert.True(condition());
 		}
 
-		private static string ServerName(WS_OnlineSession session)
+		private static string LoginName(WS_OnlineSession session)
 		{
 			string strUser = "";
 			string strPassword = "";
@@ -91,62 +111,152 @@ namespace Braingame.Tests
 			return strUser;
 		}
 
-		[Fact]
-		public void Login_NewProfileIsRegistered_NextStartLogsInUnderTheSameName()
+		/// <summary>Plays the running games (the first answer offered each time) until the result screen shows.</summary>
+		private static string PlayUntil(string strShown)
 		{
-			WS_OnlineSession session = StartClient("NTxAnna");
-			session.ConnectAndLogin(BG_ONLINE.ONLINE_IDLE);
-			RunUntil(session.IsUserLoggedIn);
-			Assert.Equal("NTxAnna", session.GetListener().GetServerPlayerName());
-
-			Scene.Clear();
-			session = StartClient("NTxAnna");
-			session.ConnectAndLogin(BG_ONLINE.ONLINE_IDLE);
-			RunUntil(session.IsUserLoggedIn);
-			Assert.Equal("NTxAnna", ServerName(session));
+			string strLook = GameRun.Play("look");
+			for (int i = 0; i < 300 && !strLook.Contains(strShown); i++)
+			{
+				Match answer = Regex.Match(strLook, @"button: ((Numpad|Choice|Direction|Picture) \w+)");
+				string strCommand = strLook.Contains("button: ContinueButton") ? "click ContinueButton"
+					: strLook.Contains("button: CloseButton") ? "click CloseButton" : answer.Success ? "click " + answer.Groups[1].Value : "wait 1";
+				strLook = GameRun.Play(strCommand, "look");
+			}
+			return strLook;
 		}
 
 		[Fact]
-		public void OnlineCheck_AnnouncesTheServersChallenge_AndDownloadsTheNewerPatch()
+		public void Login_OnLeavingTheProfileScreen_RegistersTheName_AnotherMachineGetsItNumbered()
 		{
-			WS_OnlineSession session = StartClient("NTxCarl");
-			session.ConnectAndLogin(BG_ONLINE.ONLINE_CHECK);
-			RunUntil(() => session.OnlineChallengeAnnounced() && session.m_strPatchFile != "");
-			Assert.Equal("challenge_01", session.GetChallengeName());
-			Assert.Equal(PATCH, session.m_strPatchFile);
+			StartServer("102");
+			WS_OnlineSession first = StartGameAndLogIn();
+			Assert.Equal("Player", LoginName(first));
+			Assert.Equal("challenge_01", first.GetChallengeName());
+			Assert.Equal("", first.m_strPatchFile);
 
-			session.DownloadPatchFile();
-			RunUntil(() => File.Exists(PATCH) && new FileInfo(PATCH).Length > 0);
-			Assert.Equal(File.ReadAllBytes(Path.Combine(m_strPatchFolder, PATCH)), File.ReadAllBytes(PATCH));
+			// another machine (no subscription id yet) while "Player" is still online there
+			File.Delete(SUBSCRIPTION);
+			WS_OnlineSession second = StartGameAndLogIn();
+			Assert.Equal("Player1", LoginName(second));
+			Assert.Equal("Player1", second.GetListener().GetServerPlayerName());
 		}
 
 		[Fact]
-		public void BuddyInvitation_ArrivesThroughPolling_AcceptingFetchesTheBuddysProfile()
+		public void OnlineCheck_NewerServerVersion_PatchDownloadedFromTheServerAndSaved()
 		{
-			WS_OnlineSession anna = StartClient("NTxAnna");
-			anna.ConnectAndLogin(BG_ONLINE.ONLINE_IDLE);
-			RunUntil(anna.IsUserLoggedIn);
+			StartServer("103");
+			WS_OnlineSession session = StartGameAndLogIn();
+			RunUntil(() => session.m_strPatchFile == PATCH);
+
+			// in the whitespace the patch screen comes up and the download is saved beside the program
+			GameRun.Play("click EnterBuddyList", "click text_input cancel");
+			RunUntil(() => File.Exists(PATCH));
+			Assert.Equal(File.ReadAllBytes(Path.Combine(m_strTemp, PATCH)), File.ReadAllBytes(PATCH));
+			string strLook = GameRun.Play("wait 1", "look");
+			Assert.Contains("The update is ready.", strLook);
+			Assert.Contains("button: patch ok", strLook);
+		}
+
+		[Fact]
+		public void Buddies_InvitedFromTheCardSlider_AcceptedOnTheOtherMachine_BothHaveTheOthersData()
+		{
+			StartServer("102");
+			WS_OnlineSession anna = StartGameAndLogIn();
 			NeutronSession annaSession = Neutron.activeSession;
-
-			// a second player on another machine: its listener takes the (static) Neutron client over
-			WS_OnlineSession ben = StartClient("NTxBen");
+			WS_OnlineSession ben = StartClient("Ntxben");
+			NeutronSession benSession = Neutron.activeSession;
 			ben.m_ProfileHandler.SetUserData("city", "Lübeck");
-			ben.ConnectAndLogin(BG_ONLINE.ONLINE_IDLE);
-			RunUntil(ben.IsUserLoggedIn);
-			Assert.True(ben.InviteBuddy("NTxAnna", 3));
-			RunUntil(() => Neutron.sendQueue.Count == 0 && !Neutron.IsWaiting());
 
-			// back on the first machine: the next poll brings the invitation
-			Neutron.activeSession = annaSession;
-			Neutron.callbackListener = anna.GetListener();
-			Neutron.timeOfNextPoll = 0;
-			RunUntil(() => anna.m_ProfileHandler.GetBuddyListInvitationCount() == 1);
-			Assert.Equal("NTxBen", anna.m_ProfileHandler.GetBuddyListInvitationBuddyName(0));
+			Use(anna, annaSession);
+			GameRun.Play("click EnterBuddyList", "type ntxben", "click text_input ok");
 
-			anna.GetListener().SetAsBuddy("NTxBen", true, 0);
-			RunUntil(() => anna.m_ProfileHandler.GetBuddyUserId("NTxBen") != "");
-			anna.m_ProfileHandler.SetActiveBuddyProfile("NTxBen");
-			Assert.Equal("Lübeck", anna.m_ProfileHandler.GetBuddyData("city"));
+			Use(ben, benSession);
+			RunUntil(() => ben.m_ProfileHandler.GetBuddyListInvitationCount() == 1);
+			Assert.Equal("Player", ben.m_ProfileHandler.GetBuddyListInvitationBuddyName(0));
+			ben.GetListener().SetAsBuddy("Player", true, 0);
+			RunUntil(() => ben.m_ProfileHandler.GetBuddyUserId("Player") != "");
+			ben.SendBuddyPicMsg("Player", 3);
+
+			Use(anna, annaSession);
+			RunUntil(() => anna.m_ProfileHandler.GetBuddyUserId("Ntxben") != "");
+			string strChat = GameRun.Play("wait 1", "look");
+			string strBuddies = GameRun.Play("click CloseButton", "click EnterCategorylist", "click EnterBuddyList", "wait 1", "look");
+
+			Assert.Contains("ChatBubble(Clone):\n  text: Ntxben", strChat.Replace("\r", ""));
+			Assert.Contains("text: Ntxben", strBuddies);
+			Assert.Contains("text: Lübeck", strBuddies);
+			ben.m_ProfileHandler.SetActiveBuddyProfile("Player");
+			Assert.Equal("01/01/" + DateTime.Now.Year, ben.m_ProfileHandler.GetBuddyData("birthdate"));
+		}
+
+		[Fact]
+		public void Challenge_AnnouncedPlayedUploaded_ResultShownByOnlineChallengeScript()
+		{
+			StartServer("102");
+			StartGameAndLogIn();
+			// to the whitespace twice (the first visit is the whitespace tutorial): the challenge's bubble
+			GameRun.Play("click EnterBuddyList", "click text_input cancel", "click CloseButton", "click EnterCategorylist",
+				"click EnterBuddyList", "click text_input cancel");
+			string strIntro = GameRun.Play("click EnterOnlineChallenge", "look");
+			string strSummary = PlayUntil("button: summary ok");
+			Assert.Contains("text: A new online challenge is here!", strIntro);
+			Assert.Contains("text: Rock, Paper, Scissors", strSummary);
+
+			// the results come with the next online check, which the control center starts on leaving the profile
+			// screen (called here: the demo build deletes the profile there, and with it the challenge played)
+			WS_OnlineSession session = (WS_OnlineSession)GameObject.Find("WS_OnlineSession").GetComponent(typeof(WS_OnlineSession));
+			GameRun.Play("click summary ok");
+			session.ConnectAndLogin(BG_ONLINE.ONLINE_CHECK);
+			RunUntil(() => Regex.IsMatch(GameRun.Play("look"), @"button: result ok\s+text: 1\s+text: Player\s"));
+			string strTop5 = GameRun.Play("click summary ok", "wait 1", "look");
+			Assert.Matches(@"button: result ok\s+text: 1\s+text: Player\s+text: Player\s+text: (\d+)\s+text: \1\s", strTop5);
+		}
+
+		[Fact]
+		public void OnlineSession_TwoPlayersMatched_LobbyCountdownGamesAndBothOnTheResultScreen()
+		{
+			StartServer("102");
+			Process second = StartSecondProgram("click ProfileCreationButton", "wait 5", "click ModeButton 1", "click MultiplayerButton 2", "wait 600", "look", "quit");
+			System.Threading.Tasks.Task<string> output = second.StandardOutput.ReadToEndAsync();
+			StartGameAndLogIn();
+			GameRun.Play("click ModeButton 1", "click MultiplayerButton 2");
+			string strLook = PlayUntil("button: ResultScreenOk");
+			string strSecond = output.Result; File.WriteAllText("/tmp/job12/sess_a.txt", strLook); File.WriteAllText("/tmp/job12/sess_b.txt", strSecond);
+
+			string strResult = strSecond.Substring(strSecond.LastIndexOf("> look"));
+			Assert.Contains("Player joined: ", strSecond);
+			foreach (string strShown in new string[] { strLook.Substring(strLook.IndexOf("OnlineSessionRoot:")), strResult })
+			{
+				Assert.Contains("button: ResultScreenOk", strShown);
+				Assert.Contains("text: Player\n", strShown.Replace("\r", ""));
+				Assert.Contains("text: Player1\n", strShown.Replace("\r", ""));
+			}
+		}
+
+		/// <summary>Braingame.exe from a copy of this program's folder (its own profiles and subscription), fed a command file.</summary>
+		private Process StartSecondProgram(params string[] astrCommands)
+		{
+			string strFrom = HelperFunctions.GetCurrentDirectory();
+			foreach (string strFile in Directory.GetFiles(strFrom))
+			{
+				if (Regex.IsMatch(strFile, @"(Braingame\.exe|Assembly-CSharp.*|Neutron|ReminderDll|UnityEngine|libWinApi|Levels)\.?[^/\\]*$"))
+				{
+					File.Copy(strFile, Path.Combine(m_strTemp, Path.GetFileName(strFile)));
+				}
+			}
+			foreach (string strFile in Directory.GetFiles(Path.Combine(strFrom, "Assets"), "*", SearchOption.AllDirectories))
+			{
+				string strTo = Path.Combine(m_strTemp, strFile.Substring(strFrom.Length + 1));
+				Directory.CreateDirectory(Path.GetDirectoryName(strTo));
+				File.Copy(strFile, strTo);
+			}
+			File.WriteAllLines(Path.Combine(m_strTemp, "commands.txt"), astrCommands);
+			ProcessStartInfo info = new ProcessStartInfo("mono", "Braingame.exe commands.txt");
+			info.WorkingDirectory = m_strTemp;
+			info.UseShellExecute = false;
+			info.RedirectStandardOutput = true;
+			info.EnvironmentVariables["BRAINGAME_SERVER"] = Environment.GetEnvironmentVariable("BRAINGAME_SERVER");
+			return Process.Start(info);
 		}
 	}
 }

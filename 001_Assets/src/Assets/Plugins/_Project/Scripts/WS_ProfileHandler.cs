@@ -30,6 +30,10 @@ public class WS_ProfileHandler : MonoBehaviour
 	// 16 ranks over the daily test result (4 games, max 2500 each)
 	private const int RANK_STEP = 625;
 	private const int AWARENESS_QUESTIONS = 20;
+	// the games this demo build ships (the first of each training category): a new profile has them unlocked and
+	// the catalogue's others locked (GameConfigContainer; nothing in the build unlocks them, see UnlockAllGames)
+	private static readonly string[] DEMO_GAMES = { "01_logic_rock_paper_scissors", "03_mem_picture_sequence",
+		"01_calc_simple_calc", "05_vis_point_of_view" };
 	private static readonly string[] PLAYER_DATA_QUESTIONS = { "country", "city", "color", "hobby", "food" };
 	// sections a reminder points to, in the order of the steps of "Chars_Reminder"
 	private static readonly string[] REMINDER_SECTIONS = { "GAMESLIST", "HIGHSCORES", "PLAYERSTATS", "TROPHYROOM",
@@ -188,6 +192,11 @@ public class WS_ProfileHandler : MonoBehaviour
 		dicProfile["icon"] = "0";
 		dicProfile["privacy"] = "0";
 		dicProfile["create_date"] = DateTime.Now.ToString(DATE_FORMAT, CultureInfo.InvariantCulture);
+		GameConfigContainer.Init();
+		foreach (string strIdent in GameConfigContainer.ReadGameIdents(""))
+		{
+			dicProfile["locked_" + strIdent] = Array.IndexOf(DEMO_GAMES, strIdent) >= 0 ? "1" : "0";
+		}
 		return dicProfile;
 	}
 
@@ -321,7 +330,7 @@ public class WS_ProfileHandler : MonoBehaviour
 		Set("highest_da_" + strIdent, iDA.ToString());
 	}
 
-	/// <summary>strKey "locked": "0" locked, "1" unlocked; games are unlocked unless stored otherwise.</summary>
+	/// <summary>strKey "locked": "0" locked, "1" unlocked (a new profile stores it for every game, see DEMO_GAMES).</summary>
 	public string GetGameData(string strIdent, string strKey)
 	{
 		string strValue = Get(m_dicActive, strKey + "_" + strIdent);
