@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using DE.Exitgames.Neutron.Client;
@@ -111,16 +112,22 @@ namespace Braingame.Tests
 			return strUser;
 		}
 
-		/// <summary>Plays the running games (the first answer offered each time) until the result screen shows.</summary>
-		private static string PlayUntil(string strShown)
+		/// <summary>Plays the running games (the first answer offered each time) until that shows; the other
+		/// player's program, if any, runs a second each turn, in step (the host's games must not end last).</summary>
+		private static string PlayUntil(string strShown, SecondProgram other = null)
 		{
 			string strLook = GameRun.Play("look");
-			for (int i = 0; i < 300 && !strLook.Contains(strShown); i++)
+			for (int i = 0; i < 400 && !strLook.Contains(strShown); i++)
 			{
 				Match answer = Regex.Match(strLook, @"button: ((Numpad|Choice|Direction|Picture) \w+)");
 				string strCommand = strLook.Contains("button: ContinueButton") ? "click ContinueButton"
 					: strLook.Contains("button: CloseButton") ? "click CloseButton" : answer.Success ? "click " + answer.Groups[1].Value : "wait 1";
+				int iMark = other != null ? other.Send("wait 1") : 0;
 				strLook = GameRun.Play(strCommand, "look");
+				if (other != null)
+				{
+					other.Wait(iMark);
+				}
 			}
 			return strLook;
 		}
@@ -216,15 +223,19 @@ namespace Braingame.Tests
 		public void OnlineSession_TwoPlayersMatched_LobbyCountdownGamesAndBothOnTheResultScreen()
 		{
 			StartServer("102");
-			Process second = StartSecondProgram("click ProfileCreationButton", "wait 5", "click ModeButton 1", "click MultiplayerButton 2", "wait 600", "look", "quit");
-			System.Threading.Tasks.Task<string> output = second.StandardOutput.ReadToEndAsync();
-			StartGameAndLogIn();
+			WS_OnlineSession session = StartGameAndLogIn();
 			GameRun.Play("click ModeButton 1", "click MultiplayerButton 2");
-			string strLook = PlayUntil("button: ResultScreenOk");
-			string strSecond = output.Result; File.WriteAllText("/tmp/job12/sess_a.txt", strLook); File.WriteAllText("/tmp/job12/sess_b.txt", strSecond);
+			RunUntil(() => session.GetListener().GetPlayerNum() == 1);
+			// the first to join hosts and picks the four games at random among all 24; the first commit holds four
+			typeof(HelperFunctions).GetField("m_Random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new FirstCommitGames());
+			SecondProgram second = new SecondProgram(m_strTemp);
+			second.Run("click ProfileCreationButton", "wait 30", "click ModeButton 1", "click MultiplayerButton 2");
+			string strLook = PlayUntil("button: ResultScreenOk", second);
+			second.Run("wait 30", "look");
+			string strSecond = second.Quit();
 
-			string strResult = strSecond.Substring(strSecond.LastIndexOf("> look"));
-			Assert.Contains("Player joined: ", strSecond);
+			string strResult = strSecond.Substring(strSecond.LastIndexOf("Player joined: "));
+			Assert.Contains("NEUTRON event action incoming: 102", strSecond);
 			foreach (string strShown in new string[] { strLook.Substring(strLook.IndexOf("OnlineSessionRoot:")), strResult })
 			{
 				Assert.Contains("button: ResultScreenOk", strShown);
@@ -233,30 +244,99 @@ namespace Braingame.Tests
 			}
 		}
 
-		/// <summary>Braingame.exe from a copy of this program's folder (its own profiles and subscription), fed a command file.</summary>
-		private Process StartSecondProgram(params string[] astrCommands)
+		/// <summary>Random numbers that make the host pick the games of the first commit, one of each category in the
+		/// order logic, memory, calculation, vision (the shuffle keeps the order); afterwards numbers at random.</summary>
+		private class FirstCommitGames : System.Random
 		{
-			string strFrom = HelperFunctions.GetCurrentDirectory();
-			foreach (string strFile in Directory.GetFiles(strFrom))
+			private readonly int[] m_aiGames = { 0, 2, 0, 4 };
+			private int m_iPicked;
+
+			public override int Next(int iMin, int iMax)
 			{
-				if (Regex.IsMatch(strFile, @"(Braingame\.exe|Assembly-CSharp.*|Neutron|ReminderDll|UnityEngine|libWinApi|Levels)\.?[^/\\]*$"))
+				if (m_iPicked < m_aiGames.Length && iMax == 6)
 				{
-					File.Copy(strFile, Path.Combine(m_strTemp, Path.GetFileName(strFile)));
+					return m_aiGames[m_iPicked++];
+				}
+				return m_iPicked == 0 && iMax <= 4 ? iMax - 1 : base.Next(iMin, iMax);
+			}
+		}
+
+		/// <summary>A second Braingame.exe, from a copy of this program's folder (its own profiles and subscription id),
+		/// run command by command.</summary>
+		private class SecondProgram
+		{
+			private readonly Process m_Process;
+			private readonly System.Text.StringBuilder m_Output = new System.Text.StringBuilder();
+			private int m_iCommands;
+			private volatile int m_iDone;
+
+			public SecondProgram(string strFolder)
+			{
+				string strFrom = HelperFunctions.GetCurrentDirectory();
+				foreach (string strFile in Directory.GetFiles(strFrom, "*", SearchOption.AllDirectories))
+				{
+					string strName = strFile.Substring(strFrom.Length + 1);
+					if (Regex.IsMatch(strName, @"^(Assets[/\\].*|Levels\.txt|libWinApi\.so|Braingame\.exe|(Assembly-CSharp.*|Neutron|ReminderDll|UnityEngine)\.dll)$"))
+					{
+						Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(strFolder, strName)));
+						File.Copy(strFile, Path.Combine(strFolder, strName));
+					}
+				}
+				ProcessStartInfo info = new ProcessStartInfo("mono", "Braingame.exe");
+				info.WorkingDirectory = strFolder;
+				info.UseShellExecute = false;
+				info.RedirectStandardOutput = true;
+				info.RedirectStandardInput = true;
+				info.EnvironmentVariables["BRAINGAME_SERVER"] = Environment.GetEnvironmentVariable("BRAINGAME_SERVER");
+				m_Process = Process.Start(info);
+				m_Process.OutputDataReceived += delegate(object sender, DataReceivedEventArgs e)
+				{
+					lock (m_Output)
+					{
+						m_Output.AppendLine(e.Data);
+						m_iDone += e.Data != null && e.Data.StartsWith("unknown command: mark") ? 1 : 0;
+					}
+				};
+				m_Process.BeginOutputReadLine();
+			}
+
+			/// <summary>Runs the commands and waits until the program has.</summary>
+			public void Run(params string[] astrCommands)
+			{
+				Wait(Send(astrCommands));
+			}
+
+			/// <summary>Hands the commands over, then an unknown command that marks their end in the output.</summary>
+			public int Send(params string[] astrCommands)
+			{
+				foreach (string strCommand in astrCommands)
+				{
+					m_Process.StandardInput.WriteLine(strCommand);
+				}
+				m_Process.StandardInput.WriteLine("mark");
+				return ++m_iCommands;
+			}
+
+			/// <summary>Waits until the program has run the commands handed over up to that mark.</summary>
+			public void Wait(int iMark)
+			{
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while (m_iDone < iMark && DateTime.Now < end)
+				{
+					Thread.Sleep(2);
 				}
 			}
-			foreach (string strFile in Directory.GetFiles(Path.Combine(strFrom, "Assets"), "*", SearchOption.AllDirectories))
+
+			/// <summary>Ends the program; returns all it printed.</summary>
+			public string Quit()
 			{
-				string strTo = Path.Combine(m_strTemp, strFile.Substring(strFrom.Length + 1));
-				Directory.CreateDirectory(Path.GetDirectoryName(strTo));
-				File.Copy(strFile, strTo);
+				m_Process.StandardInput.WriteLine("quit");
+				m_Process.WaitForExit();
+				lock (m_Output)
+				{
+					return m_Output.ToString();
+				}
 			}
-			File.WriteAllLines(Path.Combine(m_strTemp, "commands.txt"), astrCommands);
-			ProcessStartInfo info = new ProcessStartInfo("mono", "Braingame.exe commands.txt");
-			info.WorkingDirectory = m_strTemp;
-			info.UseShellExecute = false;
-			info.RedirectStandardOutput = true;
-			info.EnvironmentVariables["BRAINGAME_SERVER"] = Environment.GetEnvironmentVariable("BRAINGAME_SERVER");
-			return Process.Start(info);
 		}
 	}
 }
