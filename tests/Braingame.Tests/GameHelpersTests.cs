@@ -1,5 +1,5 @@
 // Tests of the game's helpers as the games use them: gameplay parameters and texts read from the files shipped
-// beside the program, random numbers, and the number pad answering simple_calc.
+// beside the program, and random numbers (the number pad answering simple_calc: MiniGameTests).
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -76,43 +76,6 @@ namespace Braingame.Tests
 			HelperFunctions.ShuffleArray(ref iCategories);
 			Array.Sort(iCategories);
 			Assert.Equal(new int[] { 0, 1, 2, 3 }, iCategories);
-		}
-
-		[Fact]
-		public void NumpadAnswer_ReachesSimpleCalc_RightCountsSolved_WrongCountsFailed()
-		{
-			new GameObject("WS_ControlCenter").AddComponent<WS_ControlCenter>();
-			GameObject root = new GameObject(SIMPLE_CALC);
-			NumpadScript numpad = new GameObject("Numpad").AddComponent<NumpadScript>();
-			numpad.transform.parent = root.transform;
-			simple_calc calc = root.AddComponent<simple_calc>();
-			GameMgr mgr = root.AddComponent<GameMgr>();
-			calc.m_Numpad = numpad;
-			calc.m_RootObj = root;
-
-			// as GameMgr loads the game
-			calc.SetGameMgr(mgr);
-			calc.SetDifficulty(1, 1);
-			calc.SetGameIdent(SIMPLE_CALC);
-			calc.PrepareGame();
-
-			// the first equation as shown, e.g. "7 + 5 ="
-			TextMesh equation = (TextMesh)((Transform)calc.m_Root.GetComponentsInChildren(typeof(Transform))[1]).Find("EquationText").GetComponent("TextMesh");
-			string[] strParts = equation.text.Split(' ');
-			Assert.Equal("+", strParts[1]);
-			int iResult = int.Parse(strParts[0]) + int.Parse(strParts[2]);
-			foreach (char c in iResult.ToString())
-			{
-				numpad.ButtonWasDown("NumpadButton", c.ToString());
-			}
-			Assert.Equal(1, mgr.GetSuccesses(true));
-
-			// next task (results are above zero): "0" as often as the result has digits is wrong
-			calc.UpdateBase();
-			numpad.ButtonWasDown("NumpadButton", "0");
-			numpad.ButtonWasDown("NumpadButton", "0");
-			Assert.Equal(1, mgr.GetSuccesses(false));
-			Assert.Equal(1, mgr.GetSuccesses(true));
 		}
 	}
 }
