@@ -13,19 +13,10 @@ using DE.Exitgames.Neutron.Client;
 
 public class NeutronServer
 {
-	// parameter codes (Neutron.P_*, NeutronOpcodes.P_*)
-	private const sbyte P_ERR = 0, P_SID = 3, P_ASID = 4, P_MAXPLAYERS = 5, P_MINPLAYERS = 6, P_NAME = 8, P_ACTORNR = 9,
-		P_ACTORS = 11, P_SUBSID = 17, P_EVENTS = 30, P_DATA = 42, P_USERNAME = 44, P_PASSWORD = 45, P_UNUSED = 52,
-		P_NUMBUD = 54, P_NUMBUDON = 55, P_STATUS = 56, P_INFO = 58, P_CODE = 60, P_USERIDS = 73, P_POOL = 75,
-		P_TYPE = 76, P_USERID = 85, P_PROPERTIES = 95, P_MODERATOR = 98, P_RESERVEDSPOTS = 102, P_CTYPE = 103,
-		P_HOST = 105, P_WAITRESPONSE = 106;
 	// keys of the custom operations (ServerAssistant)
 	private const sbyte KEY_LANGUAGE = 4, KEY_CHALLENGE = 5, KEY_SCORE = 6, KEY_ICON = 7, KEY_NAME = 8, KEY_VERSION = 13,
 		KEY_AVAILABLE = 14, KEY_FROM = 15, KEY_TO = 16, KEY_TYPE = 18, KEY_DIFFICULTY = 19, KEY_GAMES = 20, KEY_TEXTS = 21,
 		KEY_RANK = 22, KEY_ENTRY_NAMES = 23, KEY_ENTRY_ICONS = 24, KEY_ENTRY_SCORES = 25;
-	private const int RC_NOT_REGISTERED = 101, RC_ALREADY_REGISTERED = 102, RC_WRONG_PASSWORD = 103,
-		RC_SESSION_NOT_FOUND = 106, RC_ACTOR_NOT_FOUND = 111, RC_APPINSTANCE_NOT_FOUND = 137;
-
 	// the challenge served: ident, from, to, type (0 = single players), difficulty area, games with task counts
 	private const string CHALLENGE = "challenge_01";
 	private static readonly string[] CHALLENGE_GAMES = { "01_calc_simple_calc", "5", "03_mem_picture_sequence", "5",
@@ -149,16 +140,16 @@ public class NeutronServer
 		Neutron.deserializeParameters(stream, par, false);
 		Hashtable ret = new Hashtable();
 		User user = null;
-		if (par[P_SID] != null)
+		if (par[Neutron.P_SID] != null)
 		{
-			m_UsersBySid.TryGetValue(Convert.ToBase64String(SupportClass.ToByteArray((sbyte[])par[P_SID])), out user);
+			m_UsersBySid.TryGetValue(Convert.ToBase64String(SupportClass.ToByteArray((sbyte[])par[Neutron.P_SID])), out user);
 		}
-		int iCode = opCode >= 115 || opCode == 47 || opCode == 49 || user != null ? Operation(opCode, par, ret, ref user) : RC_SESSION_NOT_FOUND;
+		int iCode = opCode >= 115 || opCode == 47 || opCode == 49 || user != null ? Operation(opCode, par, ret, ref user) : NeutronListener_Fields.RC_SESSION_NOT_FOUND;
 		Console.WriteLine("op " + opCode + " " + (user != null ? user.m_strName : "-") + " -> " + iCode);
-		ret[P_ERR] = iCode;
+		ret[Neutron.P_ERR] = iCode;
 		if (user != null && user.m_Events.Count > 0)
 		{
-			ret[P_EVENTS] = user.m_Events;
+			ret[Neutron.P_EVENTS] = user.m_Events;
 			user.m_Events = new ArrayList();
 		}
 		return Neutron.serializeParameters(ret, false, opCode, 0, GpOperation.headerBytes);
@@ -167,30 +158,30 @@ public class NeutronServer
 	private int Operation(sbyte opCode, Hashtable par, Hashtable ret, ref User user)
 	{
 		User other;
-		Game game = FindGame(par[P_ASID] as string);
+		Game game = FindGame(par[Neutron.P_ASID] as string);
 		switch (opCode)
 		{
 			case 47: // login
 			case 49: // register
-				string strName = (string)par[P_USERNAME];
+				string strName = (string)par[Neutron.P_USERNAME];
 				m_UsersByName.TryGetValue(strName, out user);
 				if (opCode == 49)
 				{
 					if (user != null)
 					{
-						return RC_ALREADY_REGISTERED;
+						return NeutronListener_Fields.RC_ALREADY_REGISTERED;
 					}
 					user = new User();
 					user.m_strName = strName;
-					user.m_strPassword = (string)par[P_PASSWORD];
+					user.m_strPassword = (string)par[Neutron.P_PASSWORD];
 					user.m_strUserId = (m_iNextId++).ToString();
 					m_UsersByName[strName] = user;
 				}
 				else
 				{
 					// a name logged in on another installation (another subscription id) is "already logged in"
-					int iCode = user == null ? RC_NOT_REGISTERED : user.m_strPassword != (string)par[P_PASSWORD] ? RC_WRONG_PASSWORD
-						: user.m_bOnline && user.m_strSubscription != (string)par[P_SUBSID] ? RC_ALREADY_REGISTERED : 0;
+					int iCode = user == null ? NeutronListener_Fields.RC_NOT_REGISTERED : user.m_strPassword != (string)par[Neutron.P_PASSWORD] ? NeutronListener_Fields.RC_WRONG_PASSWORD
+						: user.m_bOnline && user.m_strSubscription != (string)par[Neutron.P_SUBSID] ? NeutronListener_Fields.RC_ALREADY_REGISTERED : 0;
 					if (iCode != 0)
 					{
 						user = null;
@@ -200,10 +191,10 @@ public class NeutronServer
 				byte[] sid = Guid.NewGuid().ToByteArray();
 				m_UsersBySid[Convert.ToBase64String(sid)] = user;
 				user.m_bOnline = true;
-				ret[P_SID] = SupportClass.ToSByteArray(sid);
+				ret[Neutron.P_SID] = SupportClass.ToSByteArray(sid);
 				// one subscription id per installation: the client keeps it and sends it with each login
-				user.m_strSubscription = (string)par[P_SUBSID] != "" ? (string)par[P_SUBSID] : "sub" + (m_iNextId++);
-				ret[P_SUBSID] = user.m_strSubscription;
+				user.m_strSubscription = (string)par[Neutron.P_SUBSID] != "" ? (string)par[Neutron.P_SUBSID] : "sub" + (m_iNextId++);
+				ret[Neutron.P_SUBSID] = user.m_strSubscription;
 				int iOnline = 0;
 				foreach (User u in m_UsersByName.Values)
 				{
@@ -213,27 +204,27 @@ public class NeutronServer
 				return 0;
 			case 20: // logout
 				user.m_bOnline = false;
-				m_UsersBySid.Remove(Convert.ToBase64String(SupportClass.ToByteArray((sbyte[])par[P_SID])));
+				m_UsersBySid.Remove(Convert.ToBase64String(SupportClass.ToByteArray((sbyte[])par[Neutron.P_SID])));
 				return 0;
 			case 22: // poll: the events go out below
 				return 0;
 			case 45: // buddy add (name + "@") or remove (user id)
-				string strBuddy = ((string)par[P_USERNAME]).TrimEnd('@');
-				sbyte type = (sbyte)par[P_TYPE];
+				string strBuddy = ((string)par[Neutron.P_USERNAME]).TrimEnd('@');
+				sbyte type = (sbyte)par[Neutron.P_TYPE];
 				other = type == 0 ? Find(strBuddy, true) : Find(strBuddy, false);
 				if (other == null)
 				{
-					return RC_ACTOR_NOT_FOUND;
+					return NeutronListener_Fields.RC_ACTOR_NOT_FOUND;
 				}
 				user.m_Buddies.Remove(other);
 				if (type == 0)
 				{
 					user.m_Buddies.Add(other);
 				}
-				ret[P_USERNAME] = other.m_strName;
-				ret[P_STATUS] = (sbyte)(other.m_bOnline ? NeutronListener_Fields.BUDDY_ST_BIT_ONLINE : 0);
-				ret[P_USERIDS] = other.m_strUserId;
-				ret[P_UNUSED] = type;
+				ret[Neutron.P_USERNAME] = other.m_strName;
+				ret[Neutron.P_STATUS] = (sbyte)(other.m_bOnline ? NeutronListener_Fields.BUDDY_ST_BIT_ONLINE : 0);
+				ret[Neutron.P_USERIDS] = other.m_strUserId;
+				ret[Neutron.P_UNUSED] = type;
 				return 0;
 			case 44: // list of the buddies online
 				List<string> online = new List<string>();
@@ -244,37 +235,37 @@ public class NeutronServer
 						online.Add(buddy.m_strName + " (" + NeutronListener_Fields.BUDDY_ST_BIT_ONLINE + ")");
 					}
 				}
-				ret[P_NUMBUDON] = (sbyte)online.Count;
-				ret[P_NUMBUD] = (sbyte)online.Count;
-				ret[P_ACTORNR] = (sbyte)0;
-				ret[P_ACTORS] = online.ToArray();
+				ret[Neutron.P_NUMBUDON] = (sbyte)online.Count;
+				ret[Neutron.P_NUMBUD] = (sbyte)online.Count;
+				ret[Neutron.P_ACTORNR] = (sbyte)0;
+				ret[Neutron.P_ACTORS] = online.ToArray();
 				return 0;
 			case 85: // set own properties
-				foreach (DictionaryEntry entry in (Hashtable)par[P_PROPERTIES])
+				foreach (DictionaryEntry entry in (Hashtable)par[NeutronOpcodes.P_PROPERTIES])
 				{
 					user.m_Properties[entry.Key] = entry.Value;
 				}
 				return 0;
 			case 86: // get a user's properties
-				other = Find((string)par[P_USERID], false);
+				other = Find((string)par[Neutron.P_USERID], false);
 				if (other == null)
 				{
-					return RC_ACTOR_NOT_FOUND;
+					return NeutronListener_Fields.RC_ACTOR_NOT_FOUND;
 				}
-				ret[P_PROPERTIES] = other.m_Properties;
-				ret[P_CTYPE] = (sbyte)NeutronListener_Fields.CHANNEL_ACTOR_LONGLIFE;
-				ret[P_HOST] = other.m_strUserId;
+				ret[NeutronOpcodes.P_PROPERTIES] = other.m_Properties;
+				ret[NeutronOpcodes.P_CTYPE] = (sbyte)NeutronListener_Fields.CHANNEL_ACTOR_LONGLIFE;
+				ret[NeutronOpcodes.P_HOST] = other.m_strUserId;
 				return 0;
 			case 54: // event for one user
-				other = Find((string)par[P_USERNAME], false);
+				other = Find((string)par[Neutron.P_USERNAME], false);
 				if (other == null)
 				{
-					return RC_ACTOR_NOT_FOUND;
+					return NeutronListener_Fields.RC_ACTOR_NOT_FOUND;
 				}
-				Queue(other, (sbyte)par[P_CODE], (Hashtable)par[P_DATA]);
+				Queue(other, (sbyte)par[Neutron.P_CODE], (Hashtable)par[Neutron.P_DATA]);
 				return 0;
 			case 65: // create or join a game
-				string[] invitees = par[P_ACTORS] as string[];
+				string[] invitees = par[Neutron.P_ACTORS] as string[];
 				if (invitees == null)
 				{
 					game = m_Games.Find(delegate(Game g) { return !g.m_bStarted && !g.m_bInvite && g.m_Actors.Count < g.m_iMaxPlayers; });
@@ -283,10 +274,10 @@ public class NeutronServer
 				{
 					game = new Game();
 					game.m_strAsid = "as" + (m_iNextId++);
-					game.m_strName = (string)par[P_NAME];
-					game.m_iMaxPlayers = (int)par[P_MAXPLAYERS];
-					game.m_iMinPlayers = (int)par[P_MINPLAYERS];
-					game.m_Pool = (sbyte)par[P_POOL];
+					game.m_strName = (string)par[Neutron.P_NAME];
+					game.m_iMaxPlayers = (int)par[Neutron.P_MAXPLAYERS];
+					game.m_iMinPlayers = (int)par[Neutron.P_MINPLAYERS];
+					game.m_Pool = (sbyte)par[Neutron.P_POOL];
 					game.m_bInvite = invitees != null;
 					m_Games.Add(game);
 				}
@@ -309,7 +300,7 @@ public class NeutronServer
 			case 18: // activate the game one was invited to
 				if (game == null || !game.m_Actors.Contains(user))
 				{
-					return RC_APPINSTANCE_NOT_FOUND;
+					return NeutronListener_Fields.RC_APPINSTANCE_NOT_FOUND;
 				}
 				game.m_Status[game.m_Actors.IndexOf(user)] = "1";
 				Relay(game, user, 0, NeutronListener_Fields.EV_ACTIVATE, null, "ActorNr", ActorNr(game, user));
@@ -319,7 +310,7 @@ public class NeutronServer
 			case 21: // event to the others or one actor
 				if (game == null || !game.m_Actors.Contains(user))
 				{
-					return RC_APPINSTANCE_NOT_FOUND;
+					return NeutronListener_Fields.RC_APPINSTANCE_NOT_FOUND;
 				}
 				if (opCode == 30)
 				{
@@ -340,7 +331,7 @@ public class NeutronServer
 				}
 				else
 				{
-					Relay(game, user, par[P_ACTORNR] is int ? (int)par[P_ACTORNR] : 0, (sbyte)par[P_CODE], (Hashtable)par[P_INFO]);
+					Relay(game, user, par[Neutron.P_ACTORNR] is int ? (int)par[Neutron.P_ACTORNR] : 0, (sbyte)par[Neutron.P_CODE], (Hashtable)par[Neutron.P_INFO]);
 				}
 				return 0;
 			case 115: // challenge available
@@ -448,17 +439,17 @@ public class NeutronServer
 			User u = game.m_Actors[i];
 			actors.AddRange(new string[] { game.m_ActorNrs[i].ToString(), u.m_strName, game.m_Status[i], "0", u.m_strUserId, "" });
 		}
-		ret[P_UNUSED] = (short)0;
-		ret[P_WAITRESPONSE] = (sbyte)0;
-		ret[P_ASID] = game.m_strAsid;
-		ret[P_NAME] = game.m_strName;
-		ret[P_POOL] = game.m_Pool;
-		ret[P_MAXPLAYERS] = game.m_iMaxPlayers;
-		ret[P_MINPLAYERS] = game.m_iMinPlayers;
-		ret[P_ACTORNR] = ActorNr(game, user);
-		ret[P_MODERATOR] = game.m_ActorNrs[0];
-		ret[P_RESERVEDSPOTS] = 0;
-		ret[P_ACTORS] = actors.ToArray();
+		ret[Neutron.P_UNUSED] = (short)0;
+		ret[NeutronOpcodes.P_WAITRESPONSE] = (sbyte)0;
+		ret[Neutron.P_ASID] = game.m_strAsid;
+		ret[Neutron.P_NAME] = game.m_strName;
+		ret[Neutron.P_POOL] = game.m_Pool;
+		ret[Neutron.P_MAXPLAYERS] = game.m_iMaxPlayers;
+		ret[Neutron.P_MINPLAYERS] = game.m_iMinPlayers;
+		ret[Neutron.P_ACTORNR] = ActorNr(game, user);
+		ret[Neutron.P_MODERATOR] = game.m_ActorNrs[0];
+		ret[NeutronOpcodes.P_RESERVEDSPOTS] = 0;
+		ret[Neutron.P_ACTORS] = actors.ToArray();
 		return 0;
 	}
 }

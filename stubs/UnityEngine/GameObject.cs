@@ -157,22 +157,22 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName)
 		{
-			Scene.SendMessage(this, methodName, null, false, true);
+			Scene.SendMessage(this, methodName, null);
 		}
 
 		public void SendMessage(string methodName, object value)
 		{
-			Scene.SendMessage(this, methodName, value, true, true);
+			Scene.SendMessage(this, methodName, value);
 		}
 
 		public void BroadcastMessage(string methodName)
 		{
-			Scene.BroadcastMessage(this, methodName, null, false);
+			Scene.BroadcastMessage(this, methodName, null);
 		}
 
 		public void BroadcastMessage(string methodName, object parameter)
 		{
-			Scene.BroadcastMessage(this, methodName, parameter, true);
+			Scene.BroadcastMessage(this, methodName, parameter);
 		}
 
 		/// <summary>Finds an active object by name, or by path "a/b/c" (a: any object, then its children).</summary>

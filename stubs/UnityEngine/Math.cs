@@ -130,7 +130,7 @@ namespace UnityEngine
 			return AngleAxis(v.y, new Vector3(0f, 1f, 0f)) * AngleAxis(v.x, new Vector3(1f, 0f, 0f)) * AngleAxis(v.z, new Vector3(0f, 0f, 1f));
 		}
 
-		internal static Quaternion Inverse(Quaternion q)
+		public static Quaternion Inverse(Quaternion q)
 		{
 			return new Quaternion(-q.x, -q.y, -q.z, q.w);
 		}

@@ -625,58 +625,53 @@ namespace UnityEngine
 
 		// ---- messages -----------------------------------------------------------------------------
 
-		internal static void SendMessage(GameObject go, string strMethod, object arg, bool bHasArg, bool bRequireReceiver)
+		internal static void SendMessage(GameObject go, string strMethod, object arg)
 		{
-			if (!go.m_bActive)
-			{
-				return;
-			}
-			int iReceivers = 0;
-			foreach (Component c in go.m_listComponents.ToArray())
-			{
-				if (c is MonoBehaviour && Object.IsAlive(c) && Call(c, strMethod, arg, bHasArg))
-				{
-					++iReceivers;
-				}
-			}
-			if (iReceivers == 0 && bRequireReceiver)
+			if (go.m_bActive && CallScripts(go, strMethod, arg) == 0)
 			{
 				Debug.LogError("SendMessage " + strMethod + " has no receiver!");
 			}
 		}
 
-		internal static void BroadcastMessage(GameObject go, string strMethod, object arg, bool bHasArg)
+		internal static void BroadcastMessage(GameObject go, string strMethod, object arg)
 		{
-			if (BroadcastTo(go, strMethod, arg, bHasArg) == 0)
+			if (BroadcastTo(go, strMethod, arg) == 0)
 			{
 				Debug.LogError("BroadcastMessage " + strMethod + " has no receiver!");
 			}
 		}
 
-		private static int BroadcastTo(GameObject go, string strMethod, object arg, bool bHasArg)
+		private static int BroadcastTo(GameObject go, string strMethod, object arg)
 		{
 			if (!go.m_bActive)
 			{
 				return 0;
 			}
+			int iReceivers = CallScripts(go, strMethod, arg);
+			foreach (Transform child in go.m_Transform.m_listChildren.ToArray())
+			{
+				iReceivers += BroadcastTo(child.m_GameObject, strMethod, arg);
+			}
+			return iReceivers;
+		}
+
+		/// <summary>Calls the method on every script of the object; returns how many have it.</summary>
+		private static int CallScripts(GameObject go, string strMethod, object arg)
+		{
 			int iReceivers = 0;
 			foreach (Component c in go.m_listComponents.ToArray())
 			{
-				if (c is MonoBehaviour && Object.IsAlive(c) && Call(c, strMethod, arg, bHasArg))
+				if (c is MonoBehaviour && Object.IsAlive(c) && Call(c, strMethod, arg))
 				{
 					++iReceivers;
 				}
-			}
-			foreach (Transform child in go.m_Transform.m_listChildren.ToArray())
-			{
-				iReceivers += BroadcastTo(child.m_GameObject, strMethod, arg, bHasArg);
 			}
 			return iReceivers;
 		}
 
 		private static bool Call(Component c, string strMethod)
 		{
-			return Call(c, strMethod, null, false);
+			return Call(c, strMethod, null);
 		}
 
 		/// <summary>
@@ -684,7 +679,7 @@ namespace UnityEngine
 		/// argument or a null one, a parameterless overload is taken first; with an argument, an overload
 		/// taking it, else a parameterless one. An exception is logged and the caller goes on, as in Unity.
 		/// </summary>
-		private static bool Call(Component c, string strMethod, object arg, bool bHasArg)
+		private static bool Call(Component c, string strMethod, object arg)
 		{
 			MethodInfo[] aMethods = Methods(c.GetType(), strMethod);
 			MethodInfo noParam = null;

@@ -316,16 +316,16 @@ namespace UnityPlayer
 		/// </summary>
 		private static List<string> View(Camera camera)
 		{
-			Quaternion q = camera.transform.rotation;
-			Quaternion qInverse = new Quaternion(-q.x, -q.y, -q.z, q.w);
+			Quaternion qInverse = Quaternion.Inverse(camera.transform.rotation);
 			SortedList<float, string> listSeen = new SortedList<float, string>();
 			foreach (Renderer renderer in Own<Renderer>())
 			{
 				Vector3 v = qInverse * (renderer.transform.position - camera.transform.position);
 				float fX = v.x / v.z / VIEW_HEIGHT;
 				float fY = v.y / v.z / VIEW_HEIGHT;
-				string strSeen = Picture(renderer.gameObject) + string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.00}, {1:0.00})", fX, fY);
-				if (v.z > 0f && Math.Abs(fX) <= VIEW_ASPECT && Math.Abs(fY) <= 1f && IsVisible(renderer.gameObject) && Picture(renderer.gameObject) != "" && !listSeen.ContainsValue(strSeen))
+				string strPicture = Picture(renderer.gameObject);
+				string strSeen = strPicture + string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.00}, {1:0.00})", fX, fY);
+				if (v.z > 0f && Math.Abs(fX) <= VIEW_ASPECT && Math.Abs(fY) <= 1f && IsVisible(renderer.gameObject) && strPicture != "" && !listSeen.ContainsValue(strSeen))
 				{
 					listSeen.Add(fX + listSeen.Count * 1e-6f, strSeen); // the count keeps pictures at one place apart
 				}

@@ -131,13 +131,6 @@ public class NumpadScript : CBGInterface
 		{
 			root = root.parent;
 		}
-		if (value == null)
-		{
-			root.BroadcastMessage(strMessage);
-		}
-		else
-		{
-			root.gameObject.BroadcastMessage(strMessage, value);
-		}
+		root.gameObject.BroadcastMessage(strMessage, value);
 	}
 }
