@@ -12,11 +12,6 @@ namespace Braingame.Tests
 	[Collection("Engine")]
 	public class ChainTests
 	{
-		private static T Find<T>(string strObject) where T : Component
-		{
-			return (T)GameObject.Find(strObject).GetComponent(typeof(T));
-		}
-
 		/// <summary>A new profile at the idle screen: the buddy list left at once, the whitespace tutorial closed.</summary>
 		private static string StartAtTheIdleScreen()
 		{
@@ -33,7 +28,7 @@ namespace Braingame.Tests
 			List<string> listPlayed = new List<string>();
 			for (int iStep = 0; iStep < 1000 && !strLook.Contains("text: Final Results"); iStep++)
 			{
-				string strGame = Find<WS_GameSetup>("WS_GameSetup").GetCurrentGameIdent();
+				string strGame = GameRun.Find<WS_GameSetup>("WS_GameSetup").GetCurrentGameIdent();
 				if (!listPlayed.Contains(strGame))
 				{
 					listPlayed.Add(strGame);
@@ -42,11 +37,11 @@ namespace Braingame.Tests
 			}
 			// one game of each category, each scored once; the final results list them in the order played
 			Assert.Equal(new[] { "01_calc_simple_calc", "01_logic_rock_paper_scissors", "03_mem_picture_sequence", "05_vis_point_of_view" }, Sorted(listPlayed));
-			WS_ProfileHandler profile = Find<WS_ProfileHandler>("WS_ProfileHandler");
+			WS_ProfileHandler profile = GameRun.Find<WS_ProfileHandler>("WS_ProfileHandler");
 			List<string> listExpected = new List<string> { "Final Results" };
 			listExpected.AddRange(listPlayed.ConvertAll(delegate (string s) { return HelperFunctions.GetLocalization().GetLocalized("title", s); }));
 			listExpected.AddRange(listPlayed.ConvertAll(delegate (string s) { return profile.GetScores(s)[0].score.ToString(); }));
-			Assert.Equal(listExpected, Texts(strLook, "ResultScreenRoot:"));
+			Assert.Equal(listExpected, GameRun.Texts(strLook, "ResultScreenRoot:"));
 			Assert.All(listPlayed, delegate (string s) { Assert.Single(profile.GetScores(s)); });
 			Assert.Contains("button: ModeButton 0", GameRun.Play("click ContinueButton", "wait 1", "look"));
 		}
@@ -57,7 +52,7 @@ namespace Braingame.Tests
 			Assert.Contains("button: EnterDailyTest", StartAtTheIdleScreen());
 
 			string strTutorial = GameRun.Play("click EnterDailyTest", "wait 1", "look");
-			WS_GamesChainScript chain = Find<WS_GamesChainScript>("WS_GamesChainScript");
+			WS_GamesChainScript chain = GameRun.Find<WS_GamesChainScript>("WS_GamesChainScript");
 			List<string> listDaily = GameConfigContainer.ReadGameIdents("cat_daily");
 			string[] astrChain = new string[4];
 			for (int i = 0; i < 4; i++)
@@ -70,7 +65,7 @@ namespace Braingame.Tests
 			string strLoad = GameRun.Play("wait 3");
 
 			// the intro's end (LeaveFirstDailyEvent) started the test; its first game's tutorial, then its countdown
-			Assert.Equal(WS_STATE.WS_DAILY_TEST, Find<WS_ControlCenter>("WS_ControlCenter").GetState());
+			Assert.Equal(WS_STATE.WS_DAILY_TEST, GameRun.Find<WS_ControlCenter>("WS_ControlCenter").GetState());
 			Assert.Equal(4, new HashSet<string>(astrChain).Count);
 			Assert.Equal(0, chain.GetIndex());
 			Assert.Contains("button: CloseButton", strTutorial);
@@ -86,7 +81,7 @@ namespace Braingame.Tests
 			// the idle screen's bubbles come again when the quit menu is closed
 			string strBefore = GameRun.Play("gui whitespace_power_button", "click QuitMenuButton Close", "wait 1", "look");
 			// as the daily test's result screen stores a test (its games are not in this build)
-			Find<WS_ProfileHandler>("WS_ProfileHandler").SetDailyPlayed();
+			GameRun.Find<WS_ProfileHandler>("WS_ProfileHandler").SetDailyPlayed();
 			string strAfter = GameRun.Play("gui whitespace_power_button", "click QuitMenuButton Close", "wait 1", "look");
 
 			Assert.Contains("button: EnterDailyTest", strBefore);
@@ -106,24 +101,6 @@ namespace Braingame.Tests
 				}
 			}
 			return "wait 0.3";
-		}
-
-		/// <summary>The texts `look` lists under that object.</summary>
-		private static List<string> Texts(string strLook, string strObject)
-		{
-			List<string> listTexts = new List<string>();
-			foreach (string strLine in strLook.Substring(strLook.IndexOf(strObject)).Split('\n'))
-			{
-				if (strLine.StartsWith("  text: "))
-				{
-					listTexts.Add(strLine.Substring(8).TrimEnd('\r'));
-				}
-				else if (!strLine.StartsWith("  ") && listTexts.Count > 0)
-				{
-					break;
-				}
-			}
-			return listTexts;
 		}
 
 		private static string[] Sorted(List<string> list)

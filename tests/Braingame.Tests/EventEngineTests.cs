@@ -35,14 +35,9 @@ namespace Braingame.Tests
 			}
 		}
 
-		private static T Find<T>(string strObject) where T : Component
-		{
-			return (T)GameObject.Find(strObject).GetComponent(typeof(T));
-		}
-
 		private static WS_EventMgr EventMgr()
 		{
-			return Find<WS_EventMgr>("WS_EventMgr");
+			return GameRun.Find<WS_EventMgr>("WS_EventMgr");
 		}
 
 		private static T SceneEvent<T>(string strName) where T : EventBase
@@ -95,17 +90,17 @@ namespace Braingame.Tests
 			Assert.True(EventMgr().TriggerEvent("Test_Question"));
 			string strDelay = GameRun.Play("wait 0.5", "look");
 			string strFirst = GameRun.Play("wait 1", "look");
-			int iRoboBubbles = Find<CharacterControl>("Robo").GetSBubbleCnt();
+			int iRoboBubbles = GameRun.Find<CharacterControl>("Robo").GetSBubbleCnt();
 			string strSecond = GameRun.Play("wait 1", "look");
 
 			Assert.DoesNotContain("Enter your name:", strDelay);
 			Assert.Contains("Enter your name:", strFirst);
-			Assert.Equal(1, Find<CharacterControl>("Prof").GetSBubbleCnt());
+			Assert.Equal(1, GameRun.Find<CharacterControl>("Prof").GetSBubbleCnt());
 			Assert.Equal(0, iRoboBubbles);
 			Assert.Contains("Are you male or female?", strSecond);
-			Assert.Equal(1, Find<CharacterControl>("Robo").GetSBubbleCnt());
+			Assert.Equal(1, GameRun.Find<CharacterControl>("Robo").GetSBubbleCnt());
 			// ChallengeResultIntroComplete: the characters are busy and the quit menu is blocked
-			Assert.Equal(CharacterControl.CHARACTERSTATE.CS_OCCUPIED, Find<CharacterControl>("Prof").m_eCharacterState);
+			Assert.Equal(CharacterControl.CHARACTERSTATE.CS_OCCUPIED, GameRun.Find<CharacterControl>("Prof").m_eCharacterState);
 			Assert.Contains("gui: whitespace_power_button", strFirst);
 			Assert.DoesNotContain("gui: whitespace_power_button", strSecond);
 		}
@@ -159,7 +154,7 @@ namespace Braingame.Tests
 
 			Assert.Contains("button: ForwardButton", strTutorial);
 			Assert.DoesNotContain("button: ForwardButton", strClosed);
-			Assert.Equal(WS_STATE.WS_IDLE, Find<WS_ControlCenter>("WS_ControlCenter").GetState());
+			Assert.Equal(WS_STATE.WS_IDLE, GameRun.Find<WS_ControlCenter>("WS_ControlCenter").GetState());
 			// first the reminder: the sequence "Chars_Reminder" (7 steps) was jumped into; then the hints
 			Assert.Equal(0, iStepsBefore);
 			Assert.Equal(7, iStepsReminded);
@@ -175,7 +170,7 @@ namespace Braingame.Tests
 			string strGame = GameRun.Play("click ForwardButton", "click BackButton", "click CloseButton", "wait 5", "look");
 			ThoughtBubble("EnterScienceInfo");
 			string strScience = GameRun.Play("wait 1", "click EnterScienceInfo", "look");
-			WS_STATE eScience = Find<WS_ControlCenter>("WS_ControlCenter").GetState();
+			WS_STATE eScience = GameRun.Find<WS_ControlCenter>("WS_ControlCenter").GetState();
 			string strBack = GameRun.Play("click ForwardButton", "click CloseButton", "look");
 
 			Assert.Contains("button: ForwardButton", strTutorial);
@@ -184,7 +179,7 @@ namespace Braingame.Tests
 			Assert.Contains("button: ForwardButton", strScience);
 			Assert.Equal(WS_STATE.WS_SCI_BG, eScience);
 			Assert.DoesNotContain("button: ForwardButton", strBack);
-			Assert.Equal(WS_STATE.WS_SINGLE_GAME, Find<WS_ControlCenter>("WS_ControlCenter").GetState());
+			Assert.Equal(WS_STATE.WS_SINGLE_GAME, GameRun.Find<WS_ControlCenter>("WS_ControlCenter").GetState());
 		}
 
 		[Fact]

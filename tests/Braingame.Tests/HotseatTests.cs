@@ -30,7 +30,7 @@ namespace Braingame.Tests
 					Assert.Contains(iPlayer == 0 ? "text: Get ready, Bob" : "text: Game Results (" + iGame + "/4)", strLook);
 				}
 				// the game's ranking: title, category, game, the names, their scores (the best first)
-				List<string> listRanking = Hotseat(strLook);
+				List<string> listRanking = GameRun.Texts(strLook, "HotseatRoot:");
 				Assert.Equal(listGames[listGames.Count - 1], listRanking[2]);
 				Assert.True(int.Parse(listRanking[5]) >= int.Parse(listRanking[6]), string.Join(" | ", listRanking.ToArray()));
 				for (int i = 3; i <= 4; i++)
@@ -46,7 +46,7 @@ namespace Braingame.Tests
 			Assert.Equal(new[] { "Ann", "Bob" }, new SortedSet<string>(dicTotals.Keys));
 
 			// final ranking: title, names, totals (the best first), then each one's four game scores
-			List<string> listFinal = Hotseat(strLook);
+			List<string> listFinal = GameRun.Texts(strLook, "HotseatRoot:");
 			Assert.Equal("Final Results", listFinal[0]);
 			for (int i = 0; i < 2; i++)
 			{
@@ -59,7 +59,7 @@ namespace Braingame.Tests
 				Assert.Equal(iSum, int.Parse(listFinal[3 + i]));
 			}
 			Assert.True(int.Parse(listFinal[3]) >= int.Parse(listFinal[4]));
-			WS_ProfileHandler profileHandler = (WS_ProfileHandler)GameObject.Find("WS_ProfileHandler").GetComponent(typeof(WS_ProfileHandler));
+			WS_ProfileHandler profileHandler = GameRun.Find<WS_ProfileHandler>("WS_ProfileHandler");
 			Assert.Equal("Player", profileHandler.GetActiveProfile());
 			Assert.Equal("1", profileHandler.GetUserData("won_hotseat_sessions"));
 
@@ -108,21 +108,6 @@ namespace Braingame.Tests
 				strLook = GameRun.Play(button.Success ? "click " + button.Groups[1].Value + " " + button.Groups[2].Value : "wait 0.5", "look");
 			}
 			return strLook;
-		}
-
-		/// <summary>The texts the hot seat shows.</summary>
-		private static List<string> Hotseat(string strLook)
-		{
-			List<string> listTexts = new List<string>();
-			foreach (Match m in Regex.Matches(strLook.Substring(strLook.IndexOf("HotseatRoot:")), @"\n(?:  text: (.*?)\r?$|\S)", RegexOptions.Multiline))
-			{
-				if (!m.Groups[1].Success)
-				{
-					break;
-				}
-				listTexts.Add(m.Groups[1].Value);
-			}
-			return listTexts;
 		}
 	}
 }

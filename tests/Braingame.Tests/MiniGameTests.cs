@@ -164,11 +164,7 @@ namespace Braingame.Tests
 		/// <summary>The result screen shows right and wrong answers and the total, which the game's highscores then list.</summary>
 		private static void AssertScoredAndListed(string strLook, string strCategory, string strGame)
 		{
-			List<string> listResults = new List<string>();
-			foreach (Match m in Regex.Matches(strLook.Substring(strLook.IndexOf("ResultScreenRoot:")), @"^  text: (.*)$", RegexOptions.Multiline))
-			{
-				listResults.Add(m.Groups[1].Value.TrimEnd('\r'));
-			}
+			List<string> listResults = GameRun.Texts(strLook, "ResultScreenRoot:");
 			// Game Results, game, category, right answers, points, wrong answers, penalty, time, time bonus, total
 			Assert.True(int.Parse(listResults[3]) > 0 && int.Parse(listResults[5]) > 0 && int.Parse(listResults[9]) > 0, string.Join(" | ", listResults.ToArray()));
 			string strList = GameRun.Play("click ContinueButton", "click ModeButton " + strCategory, "click HighScore " + strGame, "look");

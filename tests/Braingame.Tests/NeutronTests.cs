@@ -22,7 +22,6 @@ namespace Braingame.Tests
 	{
 		private const string PATCH = "drk_patch_103.zip";
 		private const string SUBSCRIPTION = "recordStore.txt";
-		private readonly string m_strFolder = Path.Combine(HelperFunctions.GetCurrentDirectory(), "Profiles");
 		private readonly string m_strTemp = Path.Combine(Path.GetTempPath(), "NeutronTests" + Guid.NewGuid().ToString("N"));
 		private NeutronServer m_Server;
 
@@ -38,10 +37,7 @@ namespace Braingame.Tests
 			Neutron.ShutdownSender();
 			m_Server.Stop();
 			Scene.Clear();
-			foreach (string strFile in Directory.GetFiles(m_strFolder, "*.profile"))
-			{
-				File.Delete(strFile);
-			}
+			GameRun.DeleteProfiles();
 			File.Delete(PATCH);
 			File.Delete(SUBSCRIPTION);
 			Directory.Delete(m_strTemp, true);
@@ -65,7 +61,7 @@ namespace Braingame.Tests
 		{
 			GameRun.Start();
 			GameRun.Play("click ProfileCreationButton");
-			WS_OnlineSession session = (WS_OnlineSession)GameObject.Find("WS_OnlineSession").GetComponent(typeof(WS_OnlineSession));
+			WS_OnlineSession session = GameRun.Find<WS_OnlineSession>("WS_OnlineSession");
 			RunUntil(() => session.IsUserLoggedIn() && session.GetChallengeName() != "");
 			return session;
 		}
@@ -211,7 +207,7 @@ namespace Braingame.Tests
 
 			// the results come with the next online check, which the control center starts on leaving the profile
 			// screen (called here: the demo build deletes the profile there, and with it the challenge played)
-			WS_OnlineSession session = (WS_OnlineSession)GameObject.Find("WS_OnlineSession").GetComponent(typeof(WS_OnlineSession));
+			WS_OnlineSession session = GameRun.Find<WS_OnlineSession>("WS_OnlineSession");
 			GameRun.Play("click summary ok");
 			session.ConnectAndLogin(BG_ONLINE.ONLINE_CHECK);
 			RunUntil(() => Regex.IsMatch(GameRun.Play("look"), @"button: result ok\s+text: 1\s+text: Player\s"));

@@ -2,7 +2,6 @@
 // a new start of the program (it reads the profile files in Awake).
 using System;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -13,22 +12,21 @@ namespace Braingame.Tests
 	public class ProfileHandlerTests : IDisposable
 	{
 		private const string GAME = "01_calc_simple_calc";
-		private readonly string m_strFolder = Path.Combine(HelperFunctions.GetCurrentDirectory(), "Profiles");
 		private readonly string m_strSettingsBefore;
 
 		public ProfileHandlerTests()
 		{
-			string strSettings = Path.Combine(m_strFolder, "settings.txt");
+			string strSettings = Path.Combine(GameRun.ProfileFolder, "settings.txt");
 			m_strSettingsBefore = File.Exists(strSettings) ? File.ReadAllText(strSettings) : null;
 		}
 
 		public void Dispose()
 		{
-			foreach (string strFile in Directory.Exists(m_strFolder) ? Directory.GetFiles(m_strFolder, "PHTest_*") : new string[0])
+			foreach (string strFile in Directory.Exists(GameRun.ProfileFolder) ? Directory.GetFiles(GameRun.ProfileFolder, "PHTest_*") : new string[0])
 			{
 				File.Delete(strFile);
 			}
-			string strSettings = Path.Combine(m_strFolder, "settings.txt");
+			string strSettings = Path.Combine(GameRun.ProfileFolder, "settings.txt");
 			if (m_strSettingsBefore != null)
 			{
 				File.WriteAllText(strSettings, m_strSettingsBefore);
@@ -37,23 +35,17 @@ namespace Braingame.Tests
 			{
 				File.Delete(strSettings);
 			}
-			if (Directory.Exists(m_strFolder) && Directory.GetFileSystemEntries(m_strFolder).Length == 0)
+			if (Directory.Exists(GameRun.ProfileFolder) && Directory.GetFileSystemEntries(GameRun.ProfileFolder).Length == 0)
 			{
-				Directory.Delete(m_strFolder);
+				Directory.Delete(GameRun.ProfileFolder);
 			}
-			ForgetGeneralSettings();
+			GameRun.NewProcess();
 			Scene.Clear();
 		}
 
 		private static WS_ProfileHandler StartHandler()
 		{
 			return new GameObject("WS_ProfileHandler").AddComponent<WS_ProfileHandler>();
-		}
-
-		/// <summary>As after a new start of the program: the settings are read from the file again.</summary>
-		private static void ForgetGeneralSettings()
-		{
-			typeof(WS_ProfileHandler).GetField("m_dicSettings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		[Fact]
@@ -92,7 +84,7 @@ namespace Braingame.Tests
 			}
 			Assert.Equal(iOthers, handler.GetProfileQuantity());
 			Assert.False(handler.ProfileExists("PHTest_Ben"));
-			Assert.Empty(Directory.GetFiles(m_strFolder, "PHTest_*"));
+			Assert.Empty(Directory.GetFiles(GameRun.ProfileFolder, "PHTest_*"));
 		}
 
 		[Fact]
@@ -169,7 +161,7 @@ namespace Braingame.Tests
 			WS_ProfileHandler.StoreGeneralSetting("quality", "good");
 			WS_ProfileHandler.StoreGeneralSetting("sound", "off");
 			WS_ProfileHandler.WriteGeneralSettingsToFile();
-			ForgetGeneralSettings();
+			GameRun.NewProcess();
 			Assert.Equal("good", WS_ProfileHandler.GetGeneralSetting("quality"));
 			Assert.Equal("off", WS_ProfileHandler.GetGeneralSetting("sound"));
 			Assert.Equal("", WS_ProfileHandler.GetGeneralSetting("unknown"));

@@ -3,7 +3,6 @@
 // creates the profile "Player"; the creation steps (name, birthday, gender, icon) have no way in from there.
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,38 +11,24 @@ namespace Braingame.Tests
 	[Collection("Engine")]
 	public class ProfileJobTests : IDisposable
 	{
-		private readonly string m_strFolder = Path.Combine(HelperFunctions.GetCurrentDirectory(), "Profiles");
 		private readonly string m_strSettings;
 		private readonly string m_strSettingsBefore;
 
 		public ProfileJobTests()
 		{
-			m_strSettings = Path.Combine(m_strFolder, "settings.txt");
+			m_strSettings = Path.Combine(GameRun.ProfileFolder, "settings.txt");
 			m_strSettingsBefore = File.Exists(m_strSettings) ? File.ReadAllText(m_strSettings) : null;
 		}
 
 		public void Dispose()
 		{
-			foreach (string strFile in Directory.Exists(m_strFolder) ? Directory.GetFiles(m_strFolder, "*.profile") : new string[0])
-			{
-				File.Delete(strFile);
-			}
+			GameRun.DeleteProfiles();
 			if (m_strSettingsBefore != null)
 			{
 				File.WriteAllText(m_strSettings, m_strSettingsBefore);
 			}
-			NewProcess();
+			GameRun.NewProcess();
 			Scene.Clear();
-		}
-
-		private static T Find<T>(string strObject) where T : Component
-		{
-			return (T)GameObject.Find(strObject).GetComponent(typeof(T));
-		}
-
-		private static WS_STATE State()
-		{
-			return Find<WS_ControlCenter>("WS_ControlCenter").GetState();
 		}
 
 		[Fact]
@@ -52,24 +37,24 @@ namespace Braingame.Tests
 			GameRun.Start();
 			GameRun.Play("click ProfileCreationButton", "wait 1");
 
-			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, State());
-			Assert.Equal("Player", Find<WS_ProfileHandler>("WS_ProfileHandler").GetActiveProfile());
-			Assert.Contains("name=Player", File.ReadAllText(Path.Combine(m_strFolder, "Player.profile")));
+			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, GameRun.State());
+			Assert.Equal("Player", GameRun.Find<WS_ProfileHandler>("WS_ProfileHandler").GetActiveProfile());
+			Assert.Contains("name=Player", File.ReadAllText(Path.Combine(GameRun.ProfileFolder, "Player.profile")));
 		}
 
 		[Fact]
 		public void TwoStoredProfiles_AreDeletedWhenTheProfileScreenIsSetUp()
 		{
 			GameRun.Start();
-			WS_ProfileHandler handler = Find<WS_ProfileHandler>("WS_ProfileHandler");
+			WS_ProfileHandler handler = GameRun.Find<WS_ProfileHandler>("WS_ProfileHandler");
 			handler.CreateProfile("Anna");
 			handler.CreateProfile("Ben");
 
 			GameRun.Start();
 
-			Assert.Equal(0, Find<WS_ProfileHandler>("WS_ProfileHandler").GetProfileQuantity());
-			Assert.False(File.Exists(Path.Combine(m_strFolder, "Anna.profile")));
-			Assert.False(File.Exists(Path.Combine(m_strFolder, "Ben.profile")));
+			Assert.Equal(0, GameRun.Find<WS_ProfileHandler>("WS_ProfileHandler").GetProfileQuantity());
+			Assert.False(File.Exists(Path.Combine(GameRun.ProfileFolder, "Anna.profile")));
+			Assert.False(File.Exists(Path.Combine(GameRun.ProfileFolder, "Ben.profile")));
 			Assert.DoesNotContain("ProfileSelectionButton", GameRun.Play("look"));
 		}
 
@@ -81,7 +66,7 @@ namespace Braingame.Tests
 		public void CreationSteps_RefuseEmptyNameAndImpossibleDate_ThenStoreTheProfile()
 		{
 			GameRun.Start();
-			ProfileDisplayScript profiles = Find<ProfileDisplayScript>("script_object");
+			ProfileDisplayScript profiles = GameRun.Find<ProfileDisplayScript>("script_object");
 			profiles.ButtonRelease("age", "back");
 			GameRun.Play("wait 1", "type Anna");
 			Assert.Equal("", profiles.m_InputNameText.text);
@@ -108,8 +93,8 @@ namespace Braingame.Tests
 			profiles.ButtonRelease("icon", "2");
 			GameRun.Play("wait 1");
 
-			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, State());
-			string strProfile = File.ReadAllText(Path.Combine(m_strFolder, "Anna.profile"));
+			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, GameRun.State());
+			string strProfile = File.ReadAllText(Path.Combine(GameRun.ProfileFolder, "Anna.profile"));
 			Assert.Contains("birthdate=01/02/" + (DateTime.Now.Year - 1), strProfile);
 			Assert.Contains("gender=female", strProfile);
 			Assert.Contains("icon=2", strProfile);
@@ -124,10 +109,10 @@ namespace Braingame.Tests
 			Assert.Contains("QuitMenuButton Close", GameRun.Play("gui whitespace_power_button", "look"));
 			string strLook = GameRun.Play("click QuitMenuButton Close", "look");
 			Assert.DoesNotContain("QuitMenuButton", strLook);
-			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, State());
+			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, GameRun.State());
 
 			strLook = GameRun.Play("key Escape", "click QuitMenuButton Profile", "wait 1", "look");
-			Assert.Equal(WS_STATE.WS_PROFILE_SELECT, State());
+			Assert.Equal(WS_STATE.WS_PROFILE_SELECT, GameRun.State());
 			Assert.Contains("ProfileCreationButton", strLook);
 		}
 
@@ -136,7 +121,7 @@ namespace Braingame.Tests
 		{
 			GameRun.Start();
 			GameRun.Play("click ProfileCreationButton", "wait 1", "gui whitespace_power_button", "click QuitMenuButton Quit");
-			Renderer slide = Find<ResourceLoader>("Root").m_LoadingScreen.renderer;
+			Renderer slide = GameRun.Find<ResourceLoader>("Root").m_LoadingScreen.renderer;
 			Assert.Equal("demo_marketing_slide_01", slide.material.mainTexture.name);
 
 			GameRun.Play("click MarketingSlide", "click MarketingSlide");
@@ -150,27 +135,20 @@ namespace Braingame.Tests
 		[Fact]
 		public void SoundButton_SwitchesSound_AndTheNextStartReadsTheSettingBack()
 		{
-			NewProcess();
+			GameRun.NewProcess();
 			WS_ProfileHandler.StoreGeneralSetting("sound", "on");
 			GameRun.Start();
 			GameRun.Play("gui audio_toggle_button");
 			Assert.False(SoundManager.IsSoundActive());
 			Assert.Contains("sound=off", File.ReadAllText(m_strSettings));
 
-			NewProcess();
+			GameRun.NewProcess();
 			GameRun.Start();
 			Assert.False(SoundManager.IsSoundActive());
 
 			GameRun.Play("gui audio_toggle_button");
 			Assert.True(SoundManager.IsSoundActive());
 			Assert.Contains("sound=on", File.ReadAllText(m_strSettings));
-		}
-
-		/// <summary>As in a new process: sound on, the general settings read from the file again.</summary>
-		private static void NewProcess()
-		{
-			SoundManager.EnableSound();
-			typeof(WS_ProfileHandler).GetField("m_dicSettings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 	}
 }

@@ -1,10 +1,10 @@
 // The statistics, the trophy room and the awareness and player data questions, played from the program's start
 // (GameRun). The demo build deletes every profile when the profile screen is set up and its Start button creates a
-// new "Player", and the mini games do not reach their end yet: the games it has played are stored through
-// WS_ProfileHandler as GameMgr and ResultScreenScript store them (with the statistics they have PlayerStatistics
-// compute then). The menu's thought bubbles lead to the statistics and the trophy room. The questions are asked
-// after their intro events, which the idle screen starts when WS_ControlCenter scheduled them at login (for a
-// player who came back on another day).
+// new "Player"; the games it has played are stored through WS_ProfileHandler as GameMgr and ResultScreenScript
+// store them (with the statistics they have PlayerStatistics compute then; playing them is MiniGameTests' part).
+// The menu's thought bubbles lead to the statistics and the trophy room. The questions are asked after their intro
+// events, which the idle screen starts when WS_ControlCenter scheduled them at login (for a player who came back
+// on another day).
 using System;
 using System.IO;
 using UnityEngine;
@@ -18,25 +18,11 @@ namespace Braingame.Tests
 		private const string RPS = "01_logic_rock_paper_scissors";
 		private const string CALC = "01_calc_simple_calc";
 
-		private readonly string m_strFolder = Path.Combine(HelperFunctions.GetCurrentDirectory(), "Profiles");
 
 		public void Dispose()
 		{
-			foreach (string strFile in Directory.Exists(m_strFolder) ? Directory.GetFiles(m_strFolder, "*.profile") : new string[0])
-			{
-				File.Delete(strFile);
-			}
+			GameRun.DeleteProfiles();
 			Scene.Clear();
-		}
-
-		private static T Find<T>(string strObject) where T : Component
-		{
-			return (T)GameObject.Find(strObject).GetComponent(typeof(T));
-		}
-
-		private static WS_STATE State()
-		{
-			return Find<WS_ControlCenter>("WS_ControlCenter").GetState();
 		}
 
 		/// <summary>Logs in; then a game of Rock, Paper, Scissors (silver trophy) and a daily test are stored.</summary>
@@ -44,8 +30,8 @@ namespace Braingame.Tests
 		{
 			GameRun.Start();
 			GameRun.Play("click ProfileCreationButton", "wait 1");
-			WS_ProfileHandler handler = Find<WS_ProfileHandler>("WS_ProfileHandler");
-			PlayerStatistics statistics = Find<PlayerStatistics>("PlayerStatisticsLogic");
+			WS_ProfileHandler handler = GameRun.Find<WS_ProfileHandler>("WS_ProfileHandler");
+			PlayerStatistics statistics = GameRun.Find<PlayerStatistics>("PlayerStatisticsLogic");
 			handler.SetScore(RPS, 1600);
 			handler.setAchievedGameTrophy(RPS, 2);
 			statistics.SetStatisticScores(RPS);
@@ -75,7 +61,7 @@ namespace Braingame.Tests
 			Assert.Contains("calendar_day_played", strCalendar);
 			Assert.Contains("trophy_silver", strCalendar);
 			Assert.DoesNotContain("calendar_day_played", strLastMonth);
-			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, State());
+			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, GameRun.State());
 		}
 
 		/// <summary>
@@ -121,7 +107,7 @@ namespace Braingame.Tests
 			Assert.Contains("trophy_silver", strLogic);
 			Assert.Contains("text: 1 Trophies", strSocial);
 			Assert.DoesNotContain("trophy_silver", strSocial);
-			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, State());
+			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, GameRun.State());
 		}
 
 		/// <summary>All questions but the third answered right before: it is the one asked; its right answer is stored.</summary>
@@ -133,9 +119,9 @@ namespace Braingame.Tests
 			{
 				handler.AwarenessQuestionAsked(i, i != 3);
 			}
-			Find<WS_ControlCenter>("WS_ControlCenter").m_EventMgr.TriggerEvent("Awareness_Intro");
+			GameRun.Find<WS_ControlCenter>("WS_ControlCenter").m_EventMgr.TriggerEvent("Awareness_Intro");
 			string strAsked = GameRun.Play("wait 1", "look");
-			PlayerAwarenessScript awareness = Find<PlayerAwarenessScript>("PlayerAwarenessRoot");
+			PlayerAwarenessScript awareness = GameRun.Find<PlayerAwarenessScript>("PlayerAwarenessRoot");
 			int iRight = Array.FindIndex(awareness.m_AnswerButtons, delegate(ButtonScript b) { return b.m_TexIcon == awareness.m_TexturesProfBooksCorrect[2]; });
 			string strAnswered = GameRun.Play("click answer " + iRight, "wait 1", "look");
 
@@ -144,7 +130,7 @@ namespace Braingame.Tests
 			Assert.Empty(handler.GetPossibleAwarenessQuestions());
 			Assert.Equal(3, handler.getAchievedGameTrophy(TrophyRoomScript.ACHIEVEMENT_AWARENESS_QUESTIONS));
 			Assert.DoesNotContain("button: answer", strAnswered);
-			Assert.NotEqual(WS_STATE.WS_FEEDBACK, State());
+			Assert.NotEqual(WS_STATE.WS_FEEDBACK, GameRun.State());
 		}
 
 		/// <summary>The first question asks for the country (chosen from the list), the next for the city (typed).</summary>
@@ -152,7 +138,7 @@ namespace Braingame.Tests
 		public void PlayerDataQuestions_AskedAfterTheirIntro_StoreTheAnswers()
 		{
 			WS_ProfileHandler handler = LogInWithPlayedGames();
-			WS_EventMgr events = Find<WS_ControlCenter>("WS_ControlCenter").m_EventMgr;
+			WS_EventMgr events = GameRun.Find<WS_ControlCenter>("WS_ControlCenter").m_EventMgr;
 			events.TriggerEvent("PlayerData_Intro");
 			string strCountry = GameRun.Play("wait 1", "look", "click country ok", "wait 1");
 			events.TriggerEvent("PlayerData_Intro");
@@ -164,7 +150,7 @@ namespace Braingame.Tests
 			Assert.Equal("Bonn", handler.GetUserData("city"));
 			Assert.Equal("color", handler.CheckPlayerDataQuestionAvailable());
 			Assert.Equal(DateTime.Today, handler.GetLastPlayerDataQuestionAsked().Date);
-			Assert.Equal(WS_STATE.WS_IDLE, State());
+			Assert.Equal(WS_STATE.WS_IDLE, GameRun.State());
 		}
 
 		/// <summary>
@@ -176,9 +162,9 @@ namespace Braingame.Tests
 		{
 			GameRun.Start();
 			GameRun.Play("click ProfileCreationButton", "wait 1");
-			WS_ProfileHandler handler = Find<WS_ProfileHandler>("WS_ProfileHandler");
-			PlayerStatistics statistics = Find<PlayerStatistics>("PlayerStatisticsLogic");
-			GameSetupDisplay games = Find<GameSetupDisplay>("GamesListLogic");
+			WS_ProfileHandler handler = GameRun.Find<WS_ProfileHandler>("WS_ProfileHandler");
+			PlayerStatistics statistics = GameRun.Find<PlayerStatistics>("PlayerStatisticsLogic");
+			GameSetupDisplay games = GameRun.Find<GameSetupDisplay>("GamesListLogic");
 			handler.SetScore(RPS, 800);
 			handler.SetScore(RPS, 1200);
 			handler.SetScore(CALC, 900);
