@@ -66,7 +66,7 @@ namespace Braingame.Tests
 
 		/// <summary>
 		/// City typed (editable once its player data question was asked), privacy switched on the player data screen;
-		/// colour and country on their change screens.
+		/// colour and country on their change screens (the 17th country, shown once the list has scrolled down 9 lines).
 		/// </summary>
 		[Fact]
 		public void PlayerData_ChangedInTheStatistics_AreStoredAndShown()
@@ -79,12 +79,19 @@ namespace Braingame.Tests
 			Assert.Equal("1", handler.GetUserData("privacy"));
 
 			GameRun.Play("click ModeButton 3", "click player_data_change_colour", "wait 1", "click color_change 2", "wait 1");
-			string strShown = GameRun.Play("click player_data_change_country", "wait 1", "click country_change_ok", "wait 1", "look");
+			GameRun.Play("click player_data_change_country", "wait 1", "click drop_down");
+			for (int i = 0; i < 9; ++i)
+			{
+				GameRun.Play("click scroll down");
+			}
+			string strShown = GameRun.Play("click entrys 16", "click country_change_ok", "wait 1", "look");
 
 			Assert.Equal("2", handler.GetUserData("color_index"));
-			Assert.Equal("country_Albania", handler.GetUserData("country_ident"));
+			Assert.Equal("country_Germany", handler.GetUserData("country_ident"));
 			Assert.Contains("text: " + handler.GetUserData("color"), strShown);
-			Assert.Contains("text: Albania", strShown);
+			Assert.Contains("text: Germany", strShown);
+			Assert.DoesNotContain("entrys", strShown);
+			Assert.DoesNotContain("ERROR", strShown);
 			Assert.Contains("text: Berlin", strShown);
 		}
 
