@@ -17,8 +17,10 @@
 //   quit                 sends OnApplicationQuit and ends the program (so does Application.Quit)
 // Commands come from stdin; a file given as argument is played first (its lines are echoed), then stdin is read.
 // The end of stdin quits as well. Every Debug.Log/LogError line is printed by the engine stand-in.
-// With BRAINGAME_REALTIME=1 the frames keep pace with real time (for two programs playing together online).
+// With BRAINGAME_REALTIME=1 the frames keep pace with real time and go on while the next command is awaited, as
+// Unity's never stop (for two programs playing together online).
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -39,6 +41,9 @@ namespace UnityPlayer
 		/// together over the network need it); otherwise they run as fast as they can.</summary>
 		private static readonly bool s_bRealTime = Environment.GetEnvironmentVariable("BRAINGAME_REALTIME") == "1";
 
+		/// <summary>BRAINGAME_REALTIME=1: the lines of stdin, read on a thread of their own.</summary>
+		private static BlockingCollection<string> s_Lines;
+
 		public static int Main(string[] args)
 		{
 			Boot();
@@ -55,13 +60,43 @@ namespace UnityPlayer
 				}
 			}
 			string strCommand;
-			while (!Scene.QuitRequested && (strCommand = Console.ReadLine()) != null)
+			while (!Scene.QuitRequested && (strCommand = s_bRealTime ? NextLine() : Console.ReadLine()) != null)
 			{
 				Execute(strCommand);
 			}
 			Scene.Quit();
 			Environment.Exit(0);
 			return 0;
+		}
+
+		/// <summary>The next line of stdin (null at its end or on quit); meanwhile the frames run at real-time pace.</summary>
+		private static string NextLine()
+		{
+			if (s_Lines == null)
+			{
+				s_Lines = new BlockingCollection<string>();
+				System.Threading.Thread reader = new System.Threading.Thread(delegate()
+				{
+					string strRead;
+					while ((strRead = Console.ReadLine()) != null)
+					{
+						s_Lines.Add(strRead);
+					}
+					s_Lines.CompleteAdding();
+				});
+				reader.IsBackground = true;
+				reader.Start();
+			}
+			string strLine;
+			while (!s_Lines.TryTake(out strLine))
+			{
+				if (s_Lines.IsCompleted || Scene.QuitRequested)
+				{
+					return null;
+				}
+				Run(FRAME_TIME);
+			}
+			return strLine;
 		}
 
 		/// <summary>Opens the boot level and runs the boot steps (the tests start the game here too).</summary>
