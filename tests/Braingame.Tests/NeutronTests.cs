@@ -62,7 +62,7 @@ namespace Braingame.Tests
 			GameRun.Start();
 			GameRun.Play("click ProfileCreationButton");
 			WS_OnlineSession session = GameRun.Find<WS_OnlineSession>("WS_OnlineSession");
-			RunUntil(() => session.IsUserLoggedIn() && session.GetChallengeName() != "");
+			RunUntil(() => session.IsUserLoggedIn() && session.OnlineChallengeAnnounced());
 			return session;
 		}
 
@@ -225,7 +225,9 @@ namespace Braingame.Tests
 			// the first to join hosts and picks the four games at random among all 24; the first commit holds four
 			typeof(HelperFunctions).GetField("m_Random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new FirstCommitGames());
 			SecondProgram second = new SecondProgram(m_strTemp);
-			second.Run("click ProfileCreationButton", "wait 30", "click ModeButton 1", "click MultiplayerButton 2");
+			second.Run("click ProfileCreationButton");
+			second.RunUntil("NEUTRON: Login Successful", 2);
+			second.Run("click ModeButton 1", "click MultiplayerButton 2");
 			string strLook = PlayUntil("button: ResultScreenOk", second);
 			second.Run("wait 30", "look");
 			string strSecond = second.Quit();
@@ -300,6 +302,24 @@ namespace Braingame.Tests
 			public void Run(params string[] astrCommands)
 			{
 				Wait(Send(astrCommands));
+			}
+
+			/// <summary>Runs a second at a time until the program has printed that line so often (its own online check
+			/// and the challenge data's login have been answered).</summary>
+			public void RunUntil(string strLine, int iTimes)
+			{
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while (DateTime.Now < end)
+				{
+					lock (m_Output)
+					{
+						if (Regex.Matches(m_Output.ToString(), Regex.Escape(strLine)).Count >= iTimes)
+						{
+							return;
+						}
+					}
+					Run("wait 1");
+				}
 			}
 
 			/// <summary>Hands the commands over, then an unknown command that marks their end in the output.</summary>
