@@ -120,12 +120,14 @@ public class AnimFading : MonoBehaviour {
 
     m_fDurationPassed = 0f;
 		m_fTranspFactor = m_fEndTransp - m_fStartTransp;
+    m_bDelay = m_fDelay > 0f;
     m_bPlayAnim = true;
     m_fSteps = 1f/m_fDuration;
     Color colorStart = new Color(1, 1, 1, m_fStartTransp);
 
     // Set color of all fade objects
     for (int i=0; i<m_FadeObjectsList.Count; i++) {
+      if (m_FadeObjectsList[i] == null) continue;
 
       foreach(Transform transform in m_FadeObjectsList[i].GetComponentsInChildren(typeof(Transform))) {
         Transform temp = (Transform)transform;
