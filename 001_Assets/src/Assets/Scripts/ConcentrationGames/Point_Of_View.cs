@@ -379,6 +379,7 @@ public class Point_Of_View : GameLogicBase
           buttonScript.SetVisible( true, true );
           m_Buttons[i].BroadcastMessage("StartAnimation");
           m_ScalingInScript_Buttons.AddAnimObj(m_Buttons[i], true);
+          m_FadingInScript_Buttons.AddAnimObj(m_Buttons[i], true);
         }
       }
 
@@ -391,6 +392,7 @@ public class Point_Of_View : GameLogicBase
 
       // Start the animation processes
       m_ScalingInScript_Buttons.StartAnimation();
+      m_FadingInScript_Buttons.StartAnimation();
 
       return iCorrectAnswer;
     }
