@@ -73,6 +73,8 @@ public abstract class CharacterControl : CBGInterface
 	
     private CharacterControl.ThoughtBubble m_DuelBubble;
 	
+    private int m_iUsedScript;
+	
 
 	public void SetCharacterToIdle()
 	{
@@ -493,6 +495,7 @@ public abstract class CharacterControl : CBGInterface
 	public void MoveCharacter(Transform startPosition, Transform endPosition, float fDuration, bool bSlide, float fEndRotationAngle, int iUsedScript)
 	{
 		this.CleanUpBubbles();
+		this.m_iUsedScript = iUsedScript;
 		if (fEndRotationAngle == 0f)
 		{
 			if (iUsedScript == 0)
@@ -549,10 +552,11 @@ public abstract class CharacterControl : CBGInterface
 
 	public void CharacterRotationEnd()
 	{
-		this.m_CharacterMovementScript.m_CallbackScript = this;
-		this.m_CharacterMovementScript.m_strCallbackIdent = "CharacterRotateToCam";
-		this.m_CharacterMovementScript.m_strCallbackParam = string.Empty;
-		this.m_CharacterMovementScript.StartAnimation();
+		AnimPosition movementScript = (this.m_iUsedScript == 1) ? this.m_CharacterMovementScriptAccelerated : this.m_CharacterMovementScript;
+		movementScript.m_CallbackScript = this;
+		movementScript.m_strCallbackIdent = "CharacterRotateToCam";
+		movementScript.m_strCallbackParam = string.Empty;
+		movementScript.StartAnimation();
 	}
 
 	public void CharacterRotateToCam()
