@@ -297,6 +297,7 @@ public class BGListener : INeutronListener {
 
         if (iNumber > 0)
             name += iNumber.ToString();
+        m_bRegister = true;
         m_Session.Register(name, m_strPasswd, "-");
     }
 
