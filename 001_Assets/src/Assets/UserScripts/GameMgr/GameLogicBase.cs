@@ -276,7 +276,8 @@ public abstract class GameLogicBase: CBGInterface
         // finish challenge or game?
         if (m_bExitGame)
         {   
-            m_TimerScript.FadeTimerOut();
+            if (m_TimerScript != null)
+                m_TimerScript.FadeTimerOut();
             Exit(true);
         }
      }
@@ -721,7 +722,8 @@ public abstract class GameLogicBase: CBGInterface
 			m_TimerScript.StartTimer();
 			m_bTimerDisp = true;	
 		}
-		m_fCurveDuration = m_fTimerStartValue;
+		if (m_fTimerStartValue > 0)
+			m_fCurveDuration = m_fTimerStartValue;
 		m_fChallengeTime = 0;
 	}
 
