@@ -240,6 +240,8 @@ public partial class CardSliderScript : CBGInterface
 
 	private bool m_bIsRootTranslated;
 
+	private bool m_bIsPictureChatTranslated;
+
 	private bool m_bOwnProfile;
 
 	private bool m_bTextBoxShown;
@@ -312,6 +314,7 @@ public partial class CardSliderScript : CBGInterface
 		m_vStartScale = new Vector3[m_ProfileCardPositions.Length];
 		m_vStartTransformPos = new Vector3[m_ProfileCardPositions.Length];
 		m_PictureChat.Translate(5000f, 0f, 0f);
+		m_bIsPictureChatTranslated = true;
 		m_fTimeLeftForChatBubbleButtomFadeOut = new float[m_PictureChatBubbleFadeIn.Length];
 		for (int i = 0; i < m_fTimeLeftForChatBubbleButtomFadeOut.Length; i++)
 		{
@@ -432,7 +435,11 @@ public partial class CardSliderScript : CBGInterface
 				ShowInvitationBuddyTextBox();
 				return;
 			}
-			m_PictureChat.Translate(-5000f, 0f, 0f);
+			if (m_bIsPictureChatTranslated)
+			{
+				m_PictureChat.Translate(-5000f, 0f, 0f);
+				m_bIsPictureChatTranslated = false;
+			}
 			m_PictureChatTransformIn.StartAnimation();
 		}
 		InitProfileCards();
