@@ -1283,6 +1283,9 @@ public class WS_ControlCenter : MonoBehaviour
 				{
 					indices = m_ProfileHandler.GetPossibleAwarenessQuestions();
 					rand = HelperFunctions.GetRandomNumber(0, indices.Length);
+					// a listed question, but not the last game one that was just refused
+					if (rand < indices.Length && indices[rand] != PAQ_COUNT)
+						rand = indices[rand];
 					
 					bLastGamePlayed = false;
 				}
