@@ -140,6 +140,25 @@ namespace Braingame.Tests
 			Assert.NotEqual(WS_STATE.WS_FEEDBACK, GameRun.State());
 		}
 
+		/// <summary>Only the strongest category is left and all four are equally strong: the first, logic, is the right answer.</summary>
+		[Fact]
+		public void AwarenessQuestion_StrongestCategoryOfEqualOnes_IsAskedWithLogicRight()
+		{
+			WS_ProfileHandler handler = LogInWithPlayedGames();
+			for (int i = 1; i <= 20; ++i)
+			{
+				handler.AwarenessQuestionAsked(i, i != 13);
+			}
+			handler.SetCapacityStats(new int[] { 200, 200, 200, 200 }, new int[] { 200, 200, 200, 200 });
+			GameRun.Find<WS_ControlCenter>("WS_ControlCenter").m_EventMgr.TriggerEvent("Awareness_Intro");
+			string strAsked = GameRun.Play("wait 1", "look");
+			PlayerAwarenessScript awareness = GameRun.Find<PlayerAwarenessScript>("PlayerAwarenessRoot");
+
+			Assert.Equal(12, awareness.GetAwarenessQuestionIndex());
+			Assert.Contains("button: answer 3", strAsked);
+			Assert.Contains(awareness.m_AnswerButtons, delegate(ButtonScript b) { return b.m_TexIcon == awareness.m_TexturesCategories[0]; });
+		}
+
 		/// <summary>The first question asks for the country (chosen from the list), the next for the city (typed).</summary>
 		[Fact]
 		public void PlayerDataQuestions_AskedAfterTheirIntro_StoreTheAnswers()

@@ -241,15 +241,15 @@ public class PlayerAwarenessScript : CBGInterface
 				int iCatVis = iCapCatStats[2];
 				int iCatMem = iCapCatStats[3];
 				
-				if( iCatLogic > iCatCalc && iCatLogic > iCatVis && iCatLogic > iCatMem )
+				if( iCatLogic >= iCatCalc && iCatLogic >= iCatVis && iCatLogic >= iCatMem )
 				{
 					m_iCorrectAnswer = 0;
 				}
-				else if( iCatCalc > iCatLogic && iCatCalc > iCatVis && iCatCalc > iCatMem )
+				else if( iCatCalc >= iCatLogic && iCatCalc >= iCatVis && iCatCalc >= iCatMem )
 				{
 					m_iCorrectAnswer = 1;
 				}
-				else if( iCatVis > iCatCalc && iCatVis > iCatLogic && iCatVis > iCatMem )
+				else if( iCatVis >= iCatCalc && iCatVis >= iCatLogic && iCatVis >= iCatMem )
 				{
 					m_iCorrectAnswer = 2;
 				}
@@ -322,7 +322,7 @@ public class PlayerAwarenessScript : CBGInterface
 				
 				m_QuestionTextures[0] = GetGameIconByIdent( strGameIdent );
 				
-				int[] arrRandomGame = new int[3];
+				int[] arrRandomGame = new int[] { -1, -1, -1 };
 				
 				int tmpCat = 0;
 								
@@ -373,7 +373,7 @@ public class PlayerAwarenessScript : CBGInterface
 				
 				m_QuestionTextures[0] = GetGameIconByIdent( strGameIdent );
 				
-				int[] arrRandomGame = new int[3];
+				int[] arrRandomGame = new int[] { -1, -1, -1 };
 				
 				int tmpCat = HelperFunctions.GetRandomNumber(0,4);
 				
@@ -577,7 +577,7 @@ public class PlayerAwarenessScript : CBGInterface
 		if( IsNormalQuestion() || IsGameQuestion() )
 		{	
 			int iCorrectAnswerIndex = m_iCorrectAnswer;
-			correctAnswerIdOfButton = HelperFunctions.GetRandomNumber( 0, 3 );
+			correctAnswerIdOfButton = HelperFunctions.GetRandomNumber( 0, 4 );
 			
 			m_AnswerButtons[correctAnswerIdOfButton].SetButtonIconTex( m_QuestionTextures[iCorrectAnswerIndex] );
 			
@@ -609,7 +609,7 @@ public class PlayerAwarenessScript : CBGInterface
 		else if( IsNumberQuestion() )
 		{
 			int iCorrectAnswerIndex = m_iCorrectAnswer;
-			correctAnswerIdOfButton = HelperFunctions.GetRandomNumber( 0, 3 );
+			correctAnswerIdOfButton = HelperFunctions.GetRandomNumber( 0, 4 );
 			m_AnswerButtons[correctAnswerIdOfButton].SetButtonText( iCorrectAnswerIndex.ToString() );
 			
 			int[] arrWrongNumbers = new int[3];			
@@ -675,7 +675,7 @@ public class PlayerAwarenessScript : CBGInterface
 		else if( IsRankQuestion() )
 		{
 			int iCorrectAnswerIndex = m_iCorrectAnswer;
-			correctAnswerIdOfButton = HelperFunctions.GetRandomNumber( 0, 3 );
+			correctAnswerIdOfButton = HelperFunctions.GetRandomNumber( 0, 4 );
 			
 			m_AnswerButtons[correctAnswerIdOfButton].SetButtonIconTex( m_QuestionTextures[iCorrectAnswerIndex] );
 			
