@@ -27,7 +27,7 @@ public abstract class EventBase : MonoBehaviour{
 	public virtual void UpdateEventDirect() {}
 
 	
-	public float GetCurrentTime() {return m_fDuration;}
+	public float GetCurrentTime() {return m_fCurrentTime;}
 	public void SetActive(bool bActive){ this.m_bActive = bActive; }
 	
 	public virtual BG_EVENT GetEventType(){ return m_EventType; }
