@@ -51,7 +51,6 @@ public class WS_EventMgr : MonoBehaviour {
 			if(Temp.m_FollowUpEvent)
 			{
 				this.TriggerEvent(Temp.m_FollowUpEvent, false);
-				CallbackComp = Temp.GetCallbackComp();
 			}
 			//send message for the complete event sequence
 			else if(Temp.GetCallbackComp() != null && Temp.GetEventType() != BG_EVENT.EVENT_SEQUENCE_AUTO)
@@ -142,7 +141,7 @@ public class WS_EventMgr : MonoBehaviour {
 		CurrentEvt.SetCharMgr(m_CharacterManager);
 		CurrentEvt.SetCallbackComp(CallbackComp);
 		
-		if(strCallbackFunction != "")
+		if(!string.IsNullOrEmpty(strCallbackFunction))
 			CurrentEvt.SetCallbackFunction(strCallbackFunction);
 		
 		CallbackComp = null;
@@ -212,7 +211,7 @@ public class WS_EventMgr : MonoBehaviour {
 
 	public void StartSequence(string strEvent, string strCallbackFunction)
 	{
-		StartSequence(strEvent, null, true);
+		StartSequence(strEvent, strCallbackFunction, true);
 	}
 	
 	public void StartSequence(string strEvent)
@@ -246,6 +245,7 @@ public class WS_EventMgr : MonoBehaviour {
 					//if no input needed, just trigger event
 					else if(m_EventList[i].GetEventType() == BG_EVENT.EVENT_SEQUENCE_AUTO)
 					{
+						this.strCallbackFunction = strCallbackFunction;
 						this.TriggerEvent(m_EventList[i], true);
 						return;
 					}
@@ -258,6 +258,8 @@ public class WS_EventMgr : MonoBehaviour {
 		//try to start sequence
 		if(bAutoStart)
 		{
+			if(FirstStep != null)
+				this.strCallbackFunction = strCallbackFunction;
 			if(FirstStep != null && TriggerEvent(FirstStep, true))
 			{
 				this.bSequenceRunning = true;
@@ -279,7 +281,10 @@ public class WS_EventMgr : MonoBehaviour {
 	//same as sequence step, but doesnt trigger event - sets only the step variable for  slide-show
 	public int SkipStep(bool bForward)
 	{
-		iSequenceStep++;
+		if(bForward && iSequenceStep < iMaxSteps - 1)
+			iSequenceStep++;
+		else if(!bForward && iSequenceStep > 0)
+			iSequenceStep--;
 		
 		return iSequenceStep;
 	}
@@ -305,7 +310,7 @@ public class WS_EventMgr : MonoBehaviour {
 		if(bSequenceRunning)
 		{
 			bool bError = true;
-			if(bForward && iSequenceStep < iMaxSteps)
+			if(bForward && iSequenceStep < iMaxSteps - 1)
 			{
 				iSequenceStep++;
 				bError = false;
