@@ -262,6 +262,11 @@ namespace UnityEngine
 		{
 			return (float)Math.Sin(f);
 		}
+
+		public static float Max(float a, float b)
+		{
+			return Math.Max(a, b);
+		}
 	}
 
 	/// <summary>A curve of keys (time, value), evaluated by linear interpolation, clamped at both ends.</summary>

@@ -344,7 +344,7 @@ public class DropdownScript : CBGInterface
 
     m_ListEntrys[m_ListEntrys.Count-1].SetVisible(false,false); 
 
-    m_fSliderBarStepSize = m_fSliderBarDistance/((float)m_ListEntrys.Count - 8);
+    m_fSliderBarStepSize = m_fSliderBarDistance/Mathf.Max(1.0f, (float)m_ListEntrys.Count - 8);
     m_fTextStepSize      = m_StepSize.y;
     
     return m_ListEntrys.Count-1;
