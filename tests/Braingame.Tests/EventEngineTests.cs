@@ -56,6 +56,9 @@ namespace Braingame.Tests
 			bubble.m_strCharIdent = strCharacter;
 			bubble.m_strBubbleLocaIdent = strLocaIdent;
 			bubble.m_fDuration = fDuration;
+			// as the scene saves a bubble without sounds
+			bubble.m_strSoundIdent = "";
+			bubble.m_SoundSelection = new AudioClip[0];
 			return bubble;
 		}
 

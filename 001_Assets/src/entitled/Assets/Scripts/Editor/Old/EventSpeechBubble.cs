@@ -65,15 +65,15 @@ public class EventSpeechBubble : EventBase
 
       if (!cc)
         Debug.Log("no CC");
-
-      cc.PlayAnimation(m_strAnim, iFlag);
+      else
+        cc.PlayAnimation(m_strAnim, iFlag);
     }
 
     if (m_strSoundIdent != "")
     {
       Debug.LogError("EVENT ERROR: Sound ident feature not available");
     }
-    else
+    else if (m_SoundSelection != null && m_SoundSelection.Length > 0)
     {
       int iSoundSelection = HelperFunctions.GetRandomNumber(0, m_SoundSelection.Length);
 
