@@ -498,14 +498,14 @@ public class OnlineChallengeScript : CBGInterface
                 break;
             case 2:
                 // means gender
-                strplayergrop = m_ControlCenter.m_ProfileHandler.GetUserData("gender_ident");
+                strplayergrop = HelperFunctions.GetLocalization().GetLocalized(m_ControlCenter.m_ProfileHandler.GetUserData("gender_ident"));
                 break;
             case 3:
                 // means country
-                strplayergrop = m_ControlCenter.m_ProfileHandler.GetUserData("country_ident");
+                strplayergrop = HelperFunctions.GetLocalization().GetLocalized(m_ControlCenter.m_ProfileHandler.GetUserData("country_ident"));
                 break;
             case 4:
-                strplayergrop = m_ControlCenter.m_ProfileHandler.GetUserData("color_index");
+                strplayergrop = HelperFunctions.GetLocalization().GetLocalized("player_colour_0" + (System.Convert.ToInt32(m_ControlCenter.m_ProfileHandler.GetUserData("color_index")) + 1));
                 break;
 
             default:
