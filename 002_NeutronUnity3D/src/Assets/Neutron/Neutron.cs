@@ -791,9 +791,9 @@ namespace DE.Exitgames.Neutron.Client
                         case NeutronOpcodes.OP_BUDDY_GETLIST :
                             
                             callbackListener.BuddyGetListReturn( response.returnCode, 
-                                (sbyte) response.GetRetVal( P_NUMBUDON ),
-                                (sbyte) response.GetRetVal( P_NUMBUD ), 
-                                (sbyte) response.GetRetVal( P_ACTORNR ),
+                                ( response.returnCode == NeutronError.OK ) ? (sbyte) response.GetRetVal( P_NUMBUDON ) : (sbyte)0,
+                                ( response.returnCode == NeutronError.OK ) ? (sbyte) response.GetRetVal( P_NUMBUD ) : (sbyte)0, 
+                                ( response.returnCode == NeutronError.OK ) ? (sbyte) response.GetRetVal( P_ACTORNR ) : (sbyte)0,
                                 (String[]) response.GetRetVal( P_ACTORS ) );
                             break;
 
@@ -864,7 +864,8 @@ namespace DE.Exitgames.Neutron.Client
                             break;
 
                         case NeutronOpcodes.OP_END :
-                            activeSession.ActiveGame.State = NeutronAssets.ASSET_ENDED;
+                            if ( response.returnCode == NeutronError.OK && activeSession.ActiveGame != null )
+                            {activeSession.ActiveGame.State = NeutronAssets.ASSET_ENDED;}
                             callbackListener.StartEndReturn( response.returnCode );
                             break;
 
