@@ -85,8 +85,8 @@ public class Category
 
         for (int i = 0; i < m_strGameIdentsList.Count; i++)
         {
-            int IsLocked = Convert.ToInt32(profile.GetGameData(GetGameIdent(i), "locked"));
-            if (IsLocked == 1)
+            int IsUnlocked = Convert.ToInt32(profile.GetGameData(GetGameIdent(i), "locked"));
+            if (IsUnlocked == 1)
                 m_iUnlockedIndex++;
         }
     }
