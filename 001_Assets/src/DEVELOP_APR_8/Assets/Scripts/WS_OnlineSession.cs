@@ -653,37 +653,37 @@ public class WS_OnlineSession : MonoBehaviour
 	
 	public void UpdateScore(string strPlayer, int iDiffOrScore, int iGameNum, bool bSelf)
 	{
-		float iScore = (float)iDiffOrScore;
+		float fScore = iDiffOrScore;
 		if(bSelf)
 		{
-			iScore = (int)(m_ScoreTable[GameIdents[iGameNum]]) * 1.5f;
+			fScore = (int)(m_ScoreTable[GameIdents[iGameNum]]) * 1.5f;
 			switch(iDiffOrScore)
 			{
 				case 1:
-					iScore *= 0.1f;
+					fScore *= 0.1f;
 				break;
 				
 				case 2:
-					iScore *= 0.4f;
+					fScore *= 0.4f;
 				break;
 				
 				case 3:
-					iScore *= 0.6f;
+					fScore *= 0.6f;
 				break;
 				
 				case 4:
-					iScore *= 0.8f;
+					fScore *= 0.8f;
 				break;
 			}
 		
 			if(bSelf)
 			{
 				strPlayer = m_Listener.GetServerPlayerName();
-				m_Listener.UpdateScore(strPlayer, (int)iScore, iGameNum);
+				m_Listener.UpdateScore(strPlayer, (int)fScore, iGameNum);
 			}
 		}
 
-		m_OnlineSessionScript.SiUpdatePlayerScore(strPlayer, (int)iScore, iGameNum);
+		m_OnlineSessionScript.SiUpdatePlayerScore(strPlayer, (int)fScore, iGameNum);
 	}
 	
 	// *********************************************************
