@@ -338,12 +338,12 @@ public partial class CardSliderScript : CBGInterface
 				m_ControlScript = (WS_ControlCenter)controlCenterObj.GetComponent("WS_ControlCenter");
 				m_ProfileHandler = m_ControlScript.m_ProfileHandler;
 			}
-			bool flag = false;
+			bool bBuddyListFull = false;
 			if (m_ProfileHandler.GetBuddyCount() >= 50)
 			{
-				flag = true;
+				bBuddyListFull = true;
 			}
-			m_InviteButton.SetBlockTex(flag);
+			m_InviteButton.SetBlockTex(bBuddyListFull);
 			m_RemoveButton.SetBlockTex(false);
 			m_CompareButton.SetBlockTex(false);
 			m_DuellButton.m_strBlockedToolTipIdent = "buddy_list_challenge_grey_button";
@@ -367,7 +367,7 @@ public partial class CardSliderScript : CBGInterface
 			SliderCard item = new SliderCard(transform, i, 0);
 			m_CardList.Add(item);
 			m_CardList[i].SetPosition(m_ProfileCardPositions[i], i);
-			float num = 0f;
+			float fScale = 0f;
 			Vector3 vector = default(Vector3);
 			Component[] componentsInChildren = m_CardList[i].m_Root.GetComponentsInChildren(typeof(Transform));
 			foreach (Component component in componentsInChildren)
@@ -378,16 +378,16 @@ public partial class CardSliderScript : CBGInterface
 					Color color = transform2.renderer.material.color;
 					switch (i)
 					{
-					case 2:
-						color.a = 1f;
+					case MIDDLE_CARD:
+						color.a = FULL_OPACITY;
 						break;
-					case 1:
-					case 3:
-						color.a = 0.6f;
+					case LEFT1_CARD:
+					case RIGHT1_CARD:
+						color.a = LOW_OPACITY;
 						break;
-					case 0:
-					case 4:
-						color.a = 0f;
+					case LEFT2_CARD:
+					case RIGHT2_CARD:
+						color.a = LOWEST_OPACITY;
 						break;
 					}
 					transform2.renderer.material.color = color;
@@ -395,19 +395,19 @@ public partial class CardSliderScript : CBGInterface
 			}
 			switch (i)
 			{
-			case 2:
-				num = 100f;
+			case MIDDLE_CARD:
+				fScale = FULL_SCALE;
 				break;
-			case 1:
-			case 3:
-				num = 80f;
+			case LEFT1_CARD:
+			case RIGHT1_CARD:
+				fScale = LOW_SCALE;
 				break;
-			case 0:
-			case 4:
-				num = 40f;
+			case LEFT2_CARD:
+			case RIGHT2_CARD:
+				fScale = LOWEST_SCALE;
 				break;
 			}
-			vector.z = (vector.y = (vector.x = num));
+			vector.z = (vector.y = (vector.x = fScale));
 			m_CardList[i].m_Root.localScale = vector;
 			m_fStartFadeAlphas[i] = m_CardList[i].m_Root.renderer.material.color.a;
 			m_vStartScale[i] = m_CardList[i].m_Root.localScale;
@@ -454,33 +454,33 @@ public partial class CardSliderScript : CBGInterface
 	{
 		if (m_strProfileNameList.Count > 0)
 		{
-			int num = m_iCurrentSelectedProfile;
+			int iProfile = m_iCurrentSelectedProfile;
 			for (int i = 0; i < m_ProfileCardPositions.Length; i++)
 			{
-				if (num >= m_strProfileNameList.Count)
+				if (iProfile >= m_strProfileNameList.Count)
 				{
-					num = 0;
+					iProfile = 0;
 				}
-				m_CardList[i].SetProfileIndex(num);
-				if (m_bLocalProfil[num])
+				m_CardList[i].SetProfileIndex(iProfile);
+				if (m_bLocalProfil[iProfile])
 				{
-					SetProfileCardData(m_CardList[i], m_strProfileNameList[num]);
+					SetProfileCardData(m_CardList[i], m_strProfileNameList[iProfile]);
 				}
 				else
 				{
-					SetProfileCardDataForbuddys(m_CardList[i], m_strProfileNameList[num]);
+					SetProfileCardDataForbuddys(m_CardList[i], m_strProfileNameList[iProfile]);
 				}
 				if (i == 2 && m_bBuddyList)
 				{
-					m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(2)]);
+					m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 					SetProfileCardOnlineFlag(m_CardList[i], true, false);
-					m_OnlineSessionScript.RequestBuddyInfo(m_strProfileNameList[num], this);
+					m_OnlineSessionScript.RequestBuddyInfo(m_strProfileNameList[iProfile], this);
 				}
 				else
 				{
 					SetProfileCardOnlineFlag(m_CardList[i], false, false);
 				}
-				num++;
+				iProfile++;
 			}
 			SetAllPictureChatButtonsBlockTex(true);
 			CheckIfScoreAvaible();
@@ -541,7 +541,7 @@ public partial class CardSliderScript : CBGInterface
 
 	public void UpdatebuddyInfo(string strBuddyName, bool bOnline)
 	{
-		if (strBuddyName.Equals(m_strProfileNameList[GetRealIndex(2)]))
+		if (strBuddyName.Equals(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]))
 		{
 			SetProfileCardOnlineFlag(m_CardList[2], true, bOnline);
 		}
@@ -576,18 +576,18 @@ public partial class CardSliderScript : CBGInterface
 	private void SetProfileCardDataForbuddys(SliderCard ProfileCard, string strProfileName)
 	{
 		m_ProfileHandler.SetActiveBuddyProfile(strProfileName);
-		int num = Convert.ToInt32(m_ProfileHandler.GetBuddyData("privacy"));
-		ProfileCard.SetPrivacy(num, m_BG_TexArray[num], m_BG_TexArray[num], m_BG_TexArray[num]);
+		int iPrivacy = Convert.ToInt32(m_ProfileHandler.GetBuddyData("privacy"));
+		ProfileCard.SetPrivacy(iPrivacy, m_BG_TexArray[iPrivacy], m_BG_TexArray[iPrivacy], m_BG_TexArray[iPrivacy]);
 		ProfileCard.SetPlayerIcon(m_ProfileHandler.GetActiveBuddyIcon());
 		ProfileCard.SetPlayerName(m_strProfileNameList[GetRealIndex(ProfileCard.GetPositionIndex())]);
-		if (num < 2)
+		if (iPrivacy < 2)
 		{
 			ProfileCard.SetPlayerRank(m_ProfileHandler.GetBuddyRankName());
 			ProfileCard.SetBrainCapacity(m_ProfileHandler.GetBuddyDailyHighscore(0).score.ToString());
 			ProfileCard.SetTrophyCount(m_ProfileHandler.GetBuddyTrophyCount().ToString());
 			ProfileCard.SetPlayerRankIcon(m_ProfileHandler.GetBuddyRankIcon());
 		}
-		if (num < 1)
+		if (iPrivacy < 1)
 		{
 			ProfileCard.SetCity(m_ProfileHandler.GetBuddyData("city"));
 			System.Globalization.CultureInfo provider = new System.Globalization.CultureInfo("en-AU");
@@ -605,8 +605,8 @@ public partial class CardSliderScript : CBGInterface
 		if (strProfileName != "")
 		{
 			m_ProfileHandler.SetActiveProfile(strProfileName);
-			int num = Convert.ToInt32(m_ProfileHandler.GetUserData("privacy"));
-			ProfileCard.SetPrivacy(num, m_BG_TexArray[num], m_BG_TexArray[num], m_BG_TexArray[num]);
+			int iPrivacy = Convert.ToInt32(m_ProfileHandler.GetUserData("privacy"));
+			ProfileCard.SetPrivacy(iPrivacy, m_BG_TexArray[iPrivacy], m_BG_TexArray[iPrivacy], m_BG_TexArray[iPrivacy]);
 			ProfileCard.SetPlayerName(m_strProfileNameList[GetRealIndex(ProfileCard.GetPositionIndex())]);
 			ProfileCard.SetPlayerRank(m_ProfileHandler.GetPlayerRankName());
 			ProfileCard.SetBrainCapacity(m_ProfileHandler.GetDailyHighscore(0).score.ToString());
@@ -645,164 +645,163 @@ public partial class CardSliderScript : CBGInterface
 
 	public int GetRealIndex(int iIndexModifier)
 	{
-		int num = m_iCurrentSelectedProfile;
+		int iProfile = m_iCurrentSelectedProfile;
 		while (iIndexModifier != 0)
 		{
 			if (iIndexModifier < 0)
 			{
-				num--;
+				iProfile--;
 				iIndexModifier++;
-				if (num < 0)
+				if (iProfile < 0)
 				{
-					num = m_strProfileNameList.Count - 1;
+					iProfile = m_strProfileNameList.Count - 1;
 				}
 			}
 			else if (iIndexModifier > 0)
 			{
-				num++;
+				iProfile++;
 				iIndexModifier--;
-				if (num >= m_strProfileNameList.Count)
+				if (iProfile >= m_strProfileNameList.Count)
 				{
-					num = 0;
+					iProfile = 0;
 				}
 			}
 		}
-		return num;
+		return iProfile;
 	}
 
 	private void StartAnimation(bool bLeft)
 	{
-		if (m_fScrollTimer >= 0.25f)
+		if (m_fScrollTimer >= NORMAL_SCROLLTIME)
 		{
-			m_fScrollTimer = 0.25f;
+			m_fScrollTimer = NORMAL_SCROLLTIME;
 		}
-		for (int num = m_CardList.Count - 1; num >= 0; num--)
+		for (int iCard = m_CardList.Count - 1; iCard >= 0; iCard--)
 		{
-			float iTargetScale = 0f;
-			float iStartScale = 0f;
+			float fTargetScale = 0f;
+			float fStartScale = 0f;
 			float fEnd = 0f;
 			float fStart = 0f;
 			Transform newPositionAnchor = null;
 			Transform endPos = null;
-			bool flag = false;
-			int positionIndex = m_CardList[num].GetPositionIndex();
+			bool bUnknownPosition = false;
+			int positionIndex = m_CardList[iCard].GetPositionIndex();
 			switch (positionIndex)
 			{
-			case 2:
-				fStart = 1f;
-				fEnd = 0.6f;
-				iStartScale = 100f;
-				iTargetScale = 80f;
-				newPositionAnchor = m_ProfileCardPositions[2];
-				endPos = ((!bLeft) ? m_ProfileCardPositions[3] : m_ProfileCardPositions[1]);
+			case MIDDLE_CARD:
+				fStart = FULL_OPACITY;
+				fEnd = LOW_OPACITY;
+				fStartScale = FULL_SCALE;
+				fTargetScale = LOW_SCALE;
+				newPositionAnchor = m_ProfileCardPositions[MIDDLE_CARD];
+				endPos = ((!bLeft) ? m_ProfileCardPositions[RIGHT1_CARD] : m_ProfileCardPositions[LEFT1_CARD]);
 				break;
-			case 3:
+			case RIGHT1_CARD:
 				if (bLeft)
 				{
-					fStart = 0.6f;
-					fEnd = 1f;
-					iStartScale = 80f;
-					iTargetScale = 100f;
-					newPositionAnchor = m_ProfileCardPositions[3];
-					endPos = m_ProfileCardPositions[2];
+					fStart = LOW_OPACITY;
+					fEnd = FULL_OPACITY;
+					fStartScale = LOW_SCALE;
+					fTargetScale = FULL_SCALE;
+					newPositionAnchor = m_ProfileCardPositions[RIGHT1_CARD];
+					endPos = m_ProfileCardPositions[MIDDLE_CARD];
 				}
 				else
 				{
-					fStart = 0.6f;
-					fEnd = 0f;
-					iStartScale = 80f;
-					iTargetScale = 40f;
-					newPositionAnchor = m_ProfileCardPositions[3];
-					endPos = m_ProfileCardPositions[4];
+					fStart = LOW_OPACITY;
+					fEnd = LOWEST_OPACITY;
+					fStartScale = LOW_SCALE;
+					fTargetScale = LOWEST_SCALE;
+					newPositionAnchor = m_ProfileCardPositions[RIGHT1_CARD];
+					endPos = m_ProfileCardPositions[RIGHT2_CARD];
 				}
 				break;
-			case 4:
+			case RIGHT2_CARD:
 				if (bLeft)
 				{
-					fStart = 0f;
-					fEnd = 0.6f;
-					iStartScale = 40f;
-					iTargetScale = 80f;
-					newPositionAnchor = m_ProfileCardPositions[4];
-					endPos = m_ProfileCardPositions[3];
+					fStart = LOWEST_OPACITY;
+					fEnd = LOW_OPACITY;
+					fStartScale = LOWEST_SCALE;
+					fTargetScale = LOW_SCALE;
+					newPositionAnchor = m_ProfileCardPositions[RIGHT2_CARD];
+					endPos = m_ProfileCardPositions[RIGHT1_CARD];
 				}
 				else
 				{
-					fStart = 0f;
-					fEnd = 0f;
-					iStartScale = 40f;
-					iTargetScale = 40f;
-					newPositionAnchor = m_ProfileCardPositions[0];
-					endPos = m_ProfileCardPositions[0];
+					fStart = LOWEST_OPACITY;
+					fEnd = LOWEST_OPACITY;
+					fStartScale = LOWEST_SCALE;
+					fTargetScale = LOWEST_SCALE;
+					newPositionAnchor = m_ProfileCardPositions[LEFT2_CARD];
+					endPos = m_ProfileCardPositions[LEFT2_CARD];
 				}
 				break;
-			case 0:
+			case LEFT2_CARD:
 				if (bLeft)
 				{
-					fStart = 0f;
-					fEnd = 0f;
-					iStartScale = 40f;
-					iTargetScale = 40f;
-					newPositionAnchor = m_ProfileCardPositions[4];
-					endPos = m_ProfileCardPositions[4];
+					fStart = LOWEST_OPACITY;
+					fEnd = LOWEST_OPACITY;
+					fStartScale = LOWEST_SCALE;
+					fTargetScale = LOWEST_SCALE;
+					newPositionAnchor = m_ProfileCardPositions[RIGHT2_CARD];
+					endPos = m_ProfileCardPositions[RIGHT2_CARD];
 				}
 				else
 				{
-					fStart = 0f;
-					fEnd = 0.6f;
-					iStartScale = 40f;
-					iTargetScale = 80f;
-					newPositionAnchor = m_ProfileCardPositions[0];
-					endPos = m_ProfileCardPositions[1];
+					fStart = LOWEST_OPACITY;
+					fEnd = LOW_OPACITY;
+					fStartScale = LOWEST_SCALE;
+					fTargetScale = LOW_SCALE;
+					newPositionAnchor = m_ProfileCardPositions[LEFT2_CARD];
+					endPos = m_ProfileCardPositions[LEFT1_CARD];
 				}
 				break;
-			case 1:
+			case LEFT1_CARD:
 				if (bLeft)
 				{
-					fStart = 0.6f;
-					fEnd = 0f;
-					iStartScale = 80f;
-					iTargetScale = 40f;
-					newPositionAnchor = m_ProfileCardPositions[1];
-					endPos = m_ProfileCardPositions[0];
+					fStart = LOW_OPACITY;
+					fEnd = LOWEST_OPACITY;
+					fStartScale = LOW_SCALE;
+					fTargetScale = LOWEST_SCALE;
+					newPositionAnchor = m_ProfileCardPositions[LEFT1_CARD];
+					endPos = m_ProfileCardPositions[LEFT2_CARD];
 				}
 				else
 				{
-					fStart = 0.6f;
-					fEnd = 1f;
-					iStartScale = 80f;
-					iTargetScale = 100f;
-					newPositionAnchor = m_ProfileCardPositions[1];
-					endPos = m_ProfileCardPositions[2];
+					fStart = LOW_OPACITY;
+					fEnd = FULL_OPACITY;
+					fStartScale = LOW_SCALE;
+					fTargetScale = FULL_SCALE;
+					newPositionAnchor = m_ProfileCardPositions[LEFT1_CARD];
+					endPos = m_ProfileCardPositions[MIDDLE_CARD];
 				}
 				break;
 			default:
-				flag = true;
+				bUnknownPosition = true;
 				break;
 			}
-			if (!flag)
+			if (!bUnknownPosition)
 			{
-				m_CardList[num].SetTransformValues(newPositionAnchor, endPos);
-				m_CardList[num].SetScalingValues(iStartScale, iTargetScale);
-				m_CardList[num].SetFadingValues(fStart, fEnd);
-				if (m_CardList[num].StartAnimations(bLeft, m_fScrollTimer))
+				m_CardList[iCard].SetTransformValues(newPositionAnchor, endPos);
+				m_CardList[iCard].SetScalingValues(fStartScale, fTargetScale);
+				m_CardList[iCard].SetFadingValues(fStart, fEnd);
+				if (m_CardList[iCard].StartAnimations(bLeft, m_fScrollTimer))
 				{
-					m_CardList.RemoveAt(num);
+					m_CardList.RemoveAt(iCard);
 					continue;
 				}
 			}
 			SetAllPictureChatButtonsBlockTex(true);
 			if (m_bBuddyList)
 			{
-				if (!(m_CardList[num].m_Root == null))
+				if (!(m_CardList[iCard].m_Root == null))
 				{
-					int iPositionIndex = m_CardList[num].m_iPositionIndex;
-					int num2 = 2;
-					if (iPositionIndex == num2)
+					int iPositionIndex = m_CardList[iCard].m_iPositionIndex;
+					if (iPositionIndex == MIDDLE_CARD)
 					{
-						SetProfileCardOnlineFlag(m_CardList[num], true, false);
-						m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(2)]);
-						m_OnlineSessionScript.RequestBuddyInfo(m_strProfileNameList[GetRealIndex(2)], this);
+						SetProfileCardOnlineFlag(m_CardList[iCard], true, false);
+						m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
+						m_OnlineSessionScript.RequestBuddyInfo(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)], this);
 						m_DuellButton.SetBlockTex(true);
 						if (m_OnlineSessionScript.IsUserLoggedIn())
 						{
@@ -815,14 +814,14 @@ public partial class CardSliderScript : CBGInterface
 					}
 					else
 					{
-						SetProfileCardOnlineFlag(m_CardList[num], false, false);
+						SetProfileCardOnlineFlag(m_CardList[iCard], false, false);
 					}
 				}
 			}
-			else if (!(m_CardList[num].m_Root == null))
+			else if (!(m_CardList[iCard].m_Root == null))
 			{
-				SetProfileCardOnlineFlag(m_CardList[num], false, false);
-				if (m_CardList[num].m_iPositionIndex == 2)
+				SetProfileCardOnlineFlag(m_CardList[iCard], false, false);
+				if (m_CardList[iCard].m_iPositionIndex == MIDDLE_CARD)
 				{
 					CheckIfScoreAvaible();
 				}
@@ -847,13 +846,13 @@ public partial class CardSliderScript : CBGInterface
 			transform.localPosition = m_vStartTransformPos[4];
 			SliderCard item = new SliderCard(transform, 4, 0);
 			m_CardList.Add(item);
-			if (m_bLocalProfil[GetRealIndex(4)])
+			if (m_bLocalProfil[GetRealIndex(RIGHT2_CARD)])
 			{
-				SetProfileCardData(m_CardList[m_CardList.Count - 1], m_strProfileNameList[GetRealIndex(4)]);
+				SetProfileCardData(m_CardList[m_CardList.Count - 1], m_strProfileNameList[GetRealIndex(RIGHT2_CARD)]);
 			}
 			else
 			{
-				SetProfileCardDataForbuddys(m_CardList[m_CardList.Count - 1], m_strProfileNameList[GetRealIndex(4)]);
+				SetProfileCardDataForbuddys(m_CardList[m_CardList.Count - 1], m_strProfileNameList[GetRealIndex(RIGHT2_CARD)]);
 			}
 		}
 		else
@@ -875,13 +874,13 @@ public partial class CardSliderScript : CBGInterface
 			transform3.localPosition = m_vStartTransformPos[0];
 			SliderCard item2 = new SliderCard(transform3, 0, 0);
 			m_CardList.Insert(0, item2);
-			if (m_bLocalProfil[GetRealIndex(0)])
+			if (m_bLocalProfil[GetRealIndex(LEFT2_CARD)])
 			{
-				SetProfileCardData(m_CardList[0], m_strProfileNameList[GetRealIndex(0)]);
+				SetProfileCardData(m_CardList[0], m_strProfileNameList[GetRealIndex(LEFT2_CARD)]);
 			}
 			else
 			{
-				SetProfileCardDataForbuddys(m_CardList[0], m_strProfileNameList[GetRealIndex(0)]);
+				SetProfileCardDataForbuddys(m_CardList[0], m_strProfileNameList[GetRealIndex(LEFT2_CARD)]);
 			}
 		}
 		m_fScrollTimer = 0f;
@@ -924,15 +923,15 @@ public partial class CardSliderScript : CBGInterface
 			{
 				if (m_strProfileNameList.Count > 0)
 				{
-					m_strSelectedProfileName = m_strProfileNameList[GetRealIndex(2)];
+					m_strSelectedProfileName = m_strProfileNameList[GetRealIndex(MIDDLE_CARD)];
 				}
 				else
 				{
 					return;
 				}
-				if (!m_bLocalProfil[GetRealIndex(2)])
+				if (!m_bLocalProfil[GetRealIndex(MIDDLE_CARD)])
 				{
-					m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(2)]);
+					m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 				}
 				if ((bool)m_CallbackScript)
 				{
@@ -1012,8 +1011,8 @@ public partial class CardSliderScript : CBGInterface
 			}
 			else if (strCallbackParam.Equals("ok"))
 			{
-				Debug.Log("Budy to delete is " + m_strProfileNameList[GetRealIndex(2)]);
-				m_OnlineSessionScript.DeleteBuddy(m_strProfileNameList[GetRealIndex(2)], this);
+				Debug.Log("Budy to delete is " + m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
+				m_OnlineSessionScript.DeleteBuddy(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)], this);
 				SoundManager.Play("bg_sfx_10_ui_gamestart");
 			}
 		}
@@ -1093,15 +1092,15 @@ public partial class CardSliderScript : CBGInterface
 			}
 			if (m_strProfileNameList.Count > 0)
 			{
-				m_strSelectedProfileName = m_strProfileNameList[GetRealIndex(2)];
+				m_strSelectedProfileName = m_strProfileNameList[GetRealIndex(MIDDLE_CARD)];
 			}
 			else
 			{
 				return;
 			}
-			if (!m_bLocalProfil[GetRealIndex(2)])
+			if (!m_bLocalProfil[GetRealIndex(MIDDLE_CARD)])
 			{
-				m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(2)]);
+				m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 			}
 			if (!m_bBuddyList && CheckIfScoreAvaible())
 			{
@@ -1227,16 +1226,16 @@ public partial class CardSliderScript : CBGInterface
 			if (strIdent.Equals("DAILY"))
 			{
 				int[] array2 = null;
-				if (m_bLocalProfil[GetRealIndex(2)])
+				if (m_bLocalProfil[GetRealIndex(MIDDLE_CARD)])
 				{
 					iIndex = m_ProfileHandler.GetActiveProfileIndex();
-					m_ProfileHandler.SetActiveProfile(m_strProfileNameList[GetRealIndex(2)]);
+					m_ProfileHandler.SetActiveProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 					array2 = m_ProfileHandler.GetGameStatsAlltime("daily");
 					m_ProfileHandler.SetActiveProfile(iIndex);
 				}
 				else
 				{
-					m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(2)]);
+					m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 					array2 = m_ProfileHandler.GetBuddyGameStatsAlltime("daily");
 				}
 				if (array2 == null)
@@ -1250,16 +1249,16 @@ public partial class CardSliderScript : CBGInterface
 			if (strIdent.Equals("DAILY_CAP"))
 			{
 				int[] array3 = null;
-				if (m_bLocalProfil[GetRealIndex(2)])
+				if (m_bLocalProfil[GetRealIndex(MIDDLE_CARD)])
 				{
 					iIndex = m_ProfileHandler.GetActiveProfileIndex();
-					m_ProfileHandler.SetActiveProfile(m_strProfileNameList[GetRealIndex(2)]);
+					m_ProfileHandler.SetActiveProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 					array3 = m_ProfileHandler.GetCapacityStatsAlltime();
 					m_ProfileHandler.SetActiveProfile(iIndex);
 				}
 				else
 				{
-					m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(2)]);
+					m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 					array3 = m_ProfileHandler.GetBuddyCapacityStatsAlltime();
 				}
 				if (array3 == null || array3[0] == -1)
@@ -1270,17 +1269,17 @@ public partial class CardSliderScript : CBGInterface
 				m_CompareButton.SetBlockTex(false);
 				return true;
 			}
-			if (m_bLocalProfil[GetRealIndex(2)])
+			if (m_bLocalProfil[GetRealIndex(MIDDLE_CARD)])
 			{
 				iIndex = m_ProfileHandler.GetActiveProfileIndex();
-				m_ProfileHandler.SetActiveProfile(m_strProfileNameList[GetRealIndex(2)]);
+				m_ProfileHandler.SetActiveProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 				Debug.Log("compare player name is " + m_ProfileHandler.GetUserData("name"));
 				array = m_ProfileHandler.GetTopScores(strIdent);
 				m_ProfileHandler.SetActiveProfile(iIndex);
 			}
 			else
 			{
-				m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(2)]);
+				m_ProfileHandler.SetActiveBuddyProfile(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 				Debug.Log("compare player name is " + m_ProfileHandler.GetBuddyData("name"));
 				array = m_ProfileHandler.GetBuddyTopScores(strIdent);
 			}
@@ -1320,8 +1319,8 @@ public partial class CardSliderScript : CBGInterface
 			}
 			else
 			{
-				bool flag = m_OnlineSessionScript.InviteBuddy(m_InputText.text, m_ProfileHandler.GetPlayerIconIndex());
-				if (!flag)
+				bool bInvited = m_OnlineSessionScript.InviteBuddy(m_InputText.text, m_ProfileHandler.GetPlayerIconIndex());
+				if (!bInvited)
 				{
 					m_ControlScript.TriggerEvent("Chars_AlreadyBuddy");
 				}
@@ -1489,7 +1488,7 @@ public partial class CardSliderScript : CBGInterface
 		m_PictureChatBubbleScaleIn[chatIconIndex].StartAnimation();
 		m_PictureChatBubbleFadeIn[chatIconIndex].StartAnimation();
 		m_fTimeLeftForChatBubbleButtomFadeOut[chatIconIndex] = 1.5f;
-		m_OnlineSessionScript.SendBuddyPicMsg(m_strProfileNameList[GetRealIndex(2)], m_iSelectedChatBubble);
+		m_OnlineSessionScript.SendBuddyPicMsg(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)], m_iSelectedChatBubble);
 	}
 
 	private void SetAllPictureChatButtonsBlockTex(bool isBlocked)
@@ -1573,7 +1572,7 @@ public partial class CardSliderScript : CBGInterface
 			m_DuellWaitScreen.Translate(-100f, 0f, 0f);
 			m_ControlScript.GameWindowCompareFadeOut();
 			m_ControlScript.GameWindowPopIn(this, "StartCountdown", "");
-			m_OnlineSessionScript.InvitePlayerToDuel(m_strProfileNameList[GetRealIndex(2)], this);
+			m_OnlineSessionScript.InvitePlayerToDuel(m_strProfileNameList[GetRealIndex(MIDDLE_CARD)], this);
 			m_bCountdownVisible = true;
 		}
 	}
@@ -1621,7 +1620,7 @@ public partial class CardSliderScript : CBGInterface
 			FadeNavigationAway(false);
 			m_WarningScreen.Translate(-100f, 0f, 0f);
 			m_ControlScript.SetAlphaMask(m_WarningScreenAlphaMask);
-			strWarningText = strWarningText.Replace("<buddylist_buddyname_delete>", m_strProfileNameList[GetRealIndex(2)]);
+			strWarningText = strWarningText.Replace("<buddylist_buddyname_delete>", m_strProfileNameList[GetRealIndex(MIDDLE_CARD)]);
 			m_WarningText.text = HelperFunctions.SplitString(strWarningText, 25);
 			m_bWarningVisible = true;
 			m_ControlScript.GameWindowCompareFadeOut();
@@ -1813,7 +1812,7 @@ public partial class CardSliderScript : CBGInterface
 
 	public bool IsLocalProfile()
 	{
-		return m_bLocalProfil[GetRealIndex(2)];
+		return m_bLocalProfil[GetRealIndex(MIDDLE_CARD)];
 	}
 
 	private bool IsAlreadyBuddy(string strNewBuddy)
