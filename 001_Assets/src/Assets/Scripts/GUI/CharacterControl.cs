@@ -738,15 +738,15 @@ public abstract class CharacterControl : CBGInterface
 		{
 			if (bFast)
 			{
-				this.m_ScaleOut.m_fDuration = 0.4f;
-				this.m_FadeOut.m_fDuration = 0.4f;
+				this.m_ScaleOut.m_fDuration = BUBBLE_DESTROY_FAST;
+				this.m_FadeOut.m_fDuration = BUBBLE_DESTROY_FAST;
 				this.m_ScaleOut.StartAnimation();
 				this.m_bSetDestroyed = true;
 			}
 			else
 			{
-				this.m_ScaleOut.m_fDuration = 4f;
-				this.m_FadeOut.m_fDuration = 4f;
+				this.m_ScaleOut.m_fDuration = BUBBLE_DESTROY_SLOW;
+				this.m_FadeOut.m_fDuration = BUBBLE_DESTROY_SLOW;
 			}
 			this.m_FadeOut.StartAnimation();
 		}
@@ -762,7 +762,7 @@ public abstract class CharacterControl : CBGInterface
 
 		private const float LIFETIME = 4f;
 
-		private float m_fLifeTime = 4f;
+		private float m_fLifeTime = LIFETIME;
 
 		private string m_strBuddyName;
 
@@ -871,7 +871,7 @@ public abstract class CharacterControl : CBGInterface
 			this.m_Ancor = tPos;
 			if (fDuration == 0f)
 			{
-				fDuration = 5f;
+				fDuration = SBUBBLE_DEFAULT_DURATION;
 			}
 			this.m_fTextTimer = fDuration;
 			if (this.m_Root.Find("AnimScaleIn_SBubble") != null)
@@ -948,14 +948,14 @@ public abstract class CharacterControl : CBGInterface
 		{
 			if (bFast)
 			{
-				this.m_ScaleOut.m_fDuration = 0.4f;
-				this.m_FadeOut.m_fDuration = 0.4f;
+				this.m_ScaleOut.m_fDuration = BUBBLE_DESTROY_FAST;
+				this.m_FadeOut.m_fDuration = BUBBLE_DESTROY_FAST;
 				this.m_ScaleOut.StartAnimation();
 			}
 			else
 			{
-				this.m_ScaleOut.m_fDuration = 4f;
-				this.m_FadeOut.m_fDuration = 4f;
+				this.m_ScaleOut.m_fDuration = BUBBLE_DESTROY_SLOW;
+				this.m_FadeOut.m_fDuration = BUBBLE_DESTROY_SLOW;
 			}
 			this.m_FadeOut.StartAnimation();
 		}
