@@ -1834,20 +1834,20 @@ public partial class PlayerStatistics : CBGInterface {
 
         TimeSpan timeSinceCreation = DateTime.Now.Subtract(lastDate);
 
-        double iStep = 0;
+        double dStep = 0;
 
         if (timeSinceCreation.Days > ALLTIME_DOTS) {
-            iStep = timeSinceCreation.Days / ALLTIME_DOTS;
+            dStep = timeSinceCreation.Days / ALLTIME_DOTS;
         } else {
-            iStep = 1;
+            dStep = 1;
         }
 
         List<ScoreData> interScores;
 
         for (int i = 0; i < ALLTIME_DOTS; i++) {
             // break datum up into ALLTIME_DOTS parts
-            DateTime startInterval = DateTime.Now.AddDays(-iStep * i);
-            DateTime endInterval = DateTime.Now.AddDays(-iStep * (i + 1));
+            DateTime startInterval = DateTime.Now.AddDays(-dStep * i);
+            DateTime endInterval = DateTime.Now.AddDays(-dStep * (i + 1));
 
             logStats.Note("current time step: start: " + startInterval + " end: " + endInterval + " creationdate: " + lastDate);
 
@@ -1943,17 +1943,15 @@ public partial class PlayerStatistics : CBGInterface {
     }
 
     private void SetCapacityScores() {
-        int[] iTopCapea = new int[4];
-        iTopCapea = CalculateCapacityTopScores();
+        int[] iTopCapacity = CalculateCapacityTopScores();
 
-        int[] iCurCapea = new int[4];
-        iCurCapea = CalculateCapacityCurrentScores();
+        int[] iCurrentCapacity = CalculateCapacityCurrentScores();
 
-        m_ControlScript.m_ProfileHandler.SetCapacityStats(iTopCapea, iCurCapea);
+        m_ControlScript.m_ProfileHandler.SetCapacityStats(iTopCapacity, iCurrentCapacity);
     }
 
     private int[] CalculateCapacityTopScores() {
-        int[] iCapea = new int[4];
+        int[] iCapacity = new int[4];
 
         List<ScoreData> LogicScores = new List<ScoreData>();
         List<ScoreData> MathScores = new List<ScoreData>();
@@ -2029,16 +2027,16 @@ public partial class PlayerStatistics : CBGInterface {
 
         iVisionAverage /= VisionScores.Count;
 
-        iCapea[0] = iLogicAverage;
-        iCapea[1] = iMathAverage;
-        iCapea[2] = iVisionAverage;
-        iCapea[3] = iMemoryAverage;
+        iCapacity[0] = iLogicAverage;
+        iCapacity[1] = iMathAverage;
+        iCapacity[2] = iVisionAverage;
+        iCapacity[3] = iMemoryAverage;
 
-        return iCapea;
+        return iCapacity;
     }
 
     private int[] CalculateCapacityCurrentScores() {
-        int[] iCapea = new int[4];
+        int[] iCapacity = new int[4];
 
         List<ScoreData> LogicScores = new List<ScoreData>();
         List<ScoreData> MathScores = new List<ScoreData>();
@@ -2134,11 +2132,11 @@ public partial class PlayerStatistics : CBGInterface {
             .m_strGameIdentsList.Count;
         }
 
-        iCapea[0] = iLogicAverage;
-        iCapea[1] = iMathAverage;
-        iCapea[2] = iVisionAverage;
-        iCapea[3] = iMemoryAverage;
+        iCapacity[0] = iLogicAverage;
+        iCapacity[1] = iMathAverage;
+        iCapacity[2] = iVisionAverage;
+        iCapacity[3] = iMemoryAverage;
 
-        return iCapea;
+        return iCapacity;
     }
 }
