@@ -415,7 +415,7 @@ public abstract class GameLogicBase: CBGInterface
 	public void CalculateTaskScore(bool bCorrect)
 	{		
 		
-		int iMaxTaskPoints = (int) m_iScoreValues[m_iDifficulty];
+		int iMaxTaskPoints = m_iScoreValues[m_iDifficulty];
 
         // curve definition for challenge time bonus
         string strParam = HelperFunctions.GetGameplayParam(m_strGameIdent, m_iDifficulty, "curve_start");
@@ -433,7 +433,7 @@ public abstract class GameLogicBase: CBGInterface
 			m_ScoreData.fTimeUsed += m_fChallengeTime;
 		}
 
-		int iTaskScore = (int)m_iScoreValues[m_iDifficulty];
+		int iTaskScore = m_iScoreValues[m_iDifficulty];
 		int taskScore = 0;
         
 		//=====================================//
@@ -447,7 +447,7 @@ public abstract class GameLogicBase: CBGInterface
 			if (m_bTimeBonus)
 			{
 				if (bCumulativeTaskTime)
-					iMaxTaskPoints = (int) m_iScoreValues[m_iDifficulty] * m_iStroopCorrect;
+					iMaxTaskPoints = m_iScoreValues[m_iDifficulty] * m_iStroopCorrect;
 			
 				if (m_fChallengeTime <= m_fCurveBegin)
 				//===============================================
@@ -457,9 +457,9 @@ public abstract class GameLogicBase: CBGInterface
                     float offset = iMaxTaskPoints - iMaxTaskPoints * TRESHOLD_HIGH;
 					float fSlope = offset  / m_fCurveBegin;
 
-                    float iGain = fSlope * m_fChallengeTime;
+                    float fGain = fSlope * m_fChallengeTime;
 
-					taskScore = (int)( iMaxTaskPoints - iGain );
+					taskScore = (int)( iMaxTaskPoints - fGain );
 					m_ScoreData.iTimeBonus += taskScore;
 				}
 				else
@@ -485,8 +485,8 @@ public abstract class GameLogicBase: CBGInterface
 			//==================================//
 			if (bCorrect)
 			{
-				iTaskScore = (int)m_iScoreValues[m_iDifficulty]; //unchanged!
-				m_ScoreData.iCorrectTaskPoints += (int)iTaskScore;
+				iTaskScore = m_iScoreValues[m_iDifficulty]; //unchanged!
+				m_ScoreData.iCorrectTaskPoints += iTaskScore;
 				m_ScoreData.iCorrectTasks += 1;
 			}
 			//=====================================
@@ -507,7 +507,7 @@ public abstract class GameLogicBase: CBGInterface
 		//=====================================//
 		if (!bCorrect)
 		{
-			m_ScoreData.iFailedTaskPenalty += (int) m_iScoreValues[0];
+			m_ScoreData.iFailedTaskPenalty += m_iScoreValues[0];
 			m_ScoreData.iFailedTasks += 1;
 		}
 
