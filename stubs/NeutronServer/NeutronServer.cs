@@ -144,7 +144,7 @@ public class NeutronServer
 		{
 			m_UsersBySid.TryGetValue(Convert.ToBase64String(SupportClass.ToByteArray((sbyte[])par[Neutron.P_SID])), out user);
 		}
-		int iCode = opCode >= 115 || opCode == 47 || opCode == 49 || user != null ? Operation(opCode, par, ret, ref user) : NeutronListener_Fields.RC_SESSION_NOT_FOUND;
+		int iCode = opCode >= 115 || opCode == Neutron.OPC_LOGINC || opCode == Neutron.OPC_REGISTERC || user != null ? Operation(opCode, par, ret, ref user) : NeutronListener_Fields.RC_SESSION_NOT_FOUND;
 		Console.WriteLine("op " + opCode + " " + (user != null ? user.m_strName : "-") + " -> " + iCode);
 		ret[Neutron.P_ERR] = iCode;
 		if (user != null && user.m_Events.Count > 0)
@@ -161,11 +161,11 @@ public class NeutronServer
 		Game game = FindGame(par[Neutron.P_ASID] as string);
 		switch (opCode)
 		{
-			case 47: // login
-			case 49: // register
+			case Neutron.OPC_LOGINC: // login
+			case Neutron.OPC_REGISTERC: // register
 				string strName = (string)par[Neutron.P_USERNAME];
 				m_UsersByName.TryGetValue(strName, out user);
-				if (opCode == 49)
+				if (opCode == Neutron.OPC_REGISTERC)
 				{
 					if (user != null)
 					{
@@ -200,24 +200,24 @@ public class NeutronServer
 				{
 					iOnline += u.m_bOnline ? 1 : 0;
 				}
-				Queue(user, 50, null, "NumOnline", iOnline, "UserID", user.m_strUserId, "Username", user.m_strName);
+				Queue(user, NeutronListener_Fields.EV_STATUS, null, "NumOnline", iOnline, "UserID", user.m_strUserId, "Username", user.m_strName);
 				return 0;
-			case 20: // logout
+			case Neutron.OPC_LOGOUT: // logout
 				user.m_bOnline = false;
 				m_UsersBySid.Remove(Convert.ToBase64String(SupportClass.ToByteArray((sbyte[])par[Neutron.P_SID])));
 				return 0;
-			case 22: // poll: the events go out below
+			case Neutron.OPC_GETEVENTS: // poll: the events go out below
 				return 0;
-			case 45: // buddy add (name + "@") or remove (user id)
+			case Neutron.OPC_BUDDY_OP: // buddy add (name + "@") or remove (user id)
 				string strBuddy = ((string)par[Neutron.P_USERNAME]).TrimEnd('@');
 				sbyte type = (sbyte)par[Neutron.P_TYPE];
-				other = type == 0 ? Find(strBuddy, true) : Find(strBuddy, false);
+				other = type == Neutron.BUDDY_ADD ? Find(strBuddy, true) : Find(strBuddy, false);
 				if (other == null)
 				{
 					return NeutronListener_Fields.RC_ACTOR_NOT_FOUND;
 				}
 				user.m_Buddies.Remove(other);
-				if (type == 0)
+				if (type == Neutron.BUDDY_ADD)
 				{
 					user.m_Buddies.Add(other);
 				}
@@ -226,7 +226,7 @@ public class NeutronServer
 				ret[Neutron.P_USERIDS] = other.m_strUserId;
 				ret[Neutron.P_UNUSED] = type;
 				return 0;
-			case 44: // list of the buddies online
+			case Neutron.OPC_BUDDY_GETLIST: // list of the buddies online
 				List<string> online = new List<string>();
 				foreach (User buddy in user.m_Buddies)
 				{
@@ -240,13 +240,13 @@ public class NeutronServer
 				ret[Neutron.P_ACTORNR] = (sbyte)0;
 				ret[Neutron.P_ACTORS] = online.ToArray();
 				return 0;
-			case 85: // set own properties
+			case Neutron.OPC_SETPROPERTY: // set own properties
 				foreach (DictionaryEntry entry in (Hashtable)par[NeutronOpcodes.P_PROPERTIES])
 				{
 					user.m_Properties[entry.Key] = entry.Value;
 				}
 				return 0;
-			case 86: // get a user's properties
+			case Neutron.OPC_GETPROPERTY: // get a user's properties
 				other = Find((string)par[Neutron.P_USERID], false);
 				if (other == null)
 				{
@@ -256,7 +256,7 @@ public class NeutronServer
 				ret[NeutronOpcodes.P_CTYPE] = (sbyte)NeutronListener_Fields.CHANNEL_ACTOR_LONGLIFE;
 				ret[NeutronOpcodes.P_HOST] = other.m_strUserId;
 				return 0;
-			case 54: // event for one user
+			case Neutron.OPC_RAISE_ACTOR_EV: // event for one user
 				other = Find((string)par[Neutron.P_USERNAME], false);
 				if (other == null)
 				{
@@ -264,7 +264,7 @@ public class NeutronServer
 				}
 				Queue(other, (sbyte)par[Neutron.P_CODE], (Hashtable)par[Neutron.P_DATA]);
 				return 0;
-			case 65: // create or join a game
+			case Neutron.OPC_OPEN_GAME: // create or join a game
 				string[] invitees = par[Neutron.P_ACTORS] as string[];
 				if (invitees == null)
 				{
@@ -297,7 +297,7 @@ public class NeutronServer
 						"Status", "1", "Skill", 0, "UserID", user.m_strUserId, "Lobby", "");
 				}
 				return GameInfo(game, user, ret);
-			case 18: // activate the game one was invited to
+			case Neutron.OPC_ACTIVATE: // activate the game one was invited to
 				if (game == null || !game.m_Actors.Contains(user))
 				{
 					return NeutronListener_Fields.RC_APPINSTANCE_NOT_FOUND;
@@ -305,19 +305,19 @@ public class NeutronServer
 				game.m_Status[game.m_Actors.IndexOf(user)] = "1";
 				Relay(game, user, 0, NeutronListener_Fields.EV_ACTIVATE, null, "ActorNr", ActorNr(game, user));
 				return GameInfo(game, user, ret);
-			case 30: // start
-			case 31: // quit
-			case 21: // event to the others or one actor
+			case Neutron.OPC_START: // start
+			case Neutron.OPC_QUIT: // quit
+			case Neutron.OPC_RAISEEVENT: // event to the others or one actor
 				if (game == null || !game.m_Actors.Contains(user))
 				{
 					return NeutronListener_Fields.RC_APPINSTANCE_NOT_FOUND;
 				}
-				if (opCode == 30)
+				if (opCode == Neutron.OPC_START)
 				{
 					game.m_bStarted = true;
 					Relay(game, user, 0, NeutronListener_Fields.EV_START, null);
 				}
-				else if (opCode == 31)
+				else if (opCode == Neutron.OPC_QUIT)
 				{
 					Relay(game, user, 0, NeutronListener_Fields.EV_QUIT, null, "ActorNr", ActorNr(game, user));
 					int iIndex = game.m_Actors.IndexOf(user);
