@@ -337,7 +337,7 @@ public static class HelperFunctions
 		{
 			if (c >= CYRILLIC_BASE && c < CYRILLIC_BASE + 0x100)
 			{
-				sb.Append(CYRILLIC_ESCAPE).Append(((int)c - CYRILLIC_BASE).ToString("X2"));
+				sb.Append(CYRILLIC_ESCAPE).Append((c - CYRILLIC_BASE).ToString("X2"));
 			}
 			else
 			{
