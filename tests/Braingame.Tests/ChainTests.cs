@@ -65,7 +65,7 @@ namespace Braingame.Tests
 			string strLoad = GameRun.Play("wait 3");
 
 			// the intro's end (LeaveFirstDailyEvent) started the test; its first game's tutorial, then its countdown
-			Assert.Equal(WS_STATE.WS_DAILY_TEST, GameRun.Find<WS_ControlCenter>("WS_ControlCenter").GetState());
+			Assert.Equal(WS_STATE.WS_DAILY_TEST, GameRun.State());
 			Assert.Equal(4, new HashSet<string>(astrChain).Count);
 			Assert.Equal(0, chain.GetIndex());
 			Assert.Contains("button: CloseButton", strTutorial);

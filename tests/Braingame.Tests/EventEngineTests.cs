@@ -42,7 +42,7 @@ namespace Braingame.Tests
 
 		private static T SceneEvent<T>(string strName) where T : EventBase
 		{
-			T evt = (T)new GameObject(strName).AddComponent(typeof(T));
+			T evt = new GameObject(strName).AddComponent<T>();
 			evt.m_strEventName = strName;
 			List<EventBase> listEvents = new List<EventBase>(EventMgr().m_EventList);
 			listEvents.Add(evt);
@@ -115,7 +115,7 @@ namespace Braingame.Tests
 			EventParallel both = SceneEvent<EventParallel>("Test_Both");
 			both.m_Events = new EventBase[] { Bubble("Test_Prof", "Prof", "ps_enter_name", 1f), Bubble("Test_Robo", "Robo", "ps_enter_gender", 1f) };
 			both.m_fDuration = 2f;
-			Listener listener = (Listener)new GameObject("Listener").AddComponent(typeof(Listener));
+			Listener listener = new GameObject("Listener").AddComponent<Listener>();
 			GameRun.Play("wait 0.1");
 
 			Assert.True(EventMgr().TriggerEvent("Test_Both", listener));
@@ -157,7 +157,7 @@ namespace Braingame.Tests
 
 			Assert.Contains("button: ForwardButton", strTutorial);
 			Assert.DoesNotContain("button: ForwardButton", strClosed);
-			Assert.Equal(WS_STATE.WS_IDLE, GameRun.Find<WS_ControlCenter>("WS_ControlCenter").GetState());
+			Assert.Equal(WS_STATE.WS_IDLE, GameRun.State());
 			// first the reminder: the sequence "Chars_Reminder" (7 steps) was jumped into; then the hints
 			Assert.Equal(0, iStepsBefore);
 			Assert.Equal(7, iStepsReminded);
@@ -173,7 +173,7 @@ namespace Braingame.Tests
 			string strGame = GameRun.Play("click ForwardButton", "click BackButton", "click CloseButton", "wait 5", "look");
 			ThoughtBubble("EnterScienceInfo");
 			string strScience = GameRun.Play("wait 1", "click EnterScienceInfo", "look");
-			WS_STATE eScience = GameRun.Find<WS_ControlCenter>("WS_ControlCenter").GetState();
+			WS_STATE eScience = GameRun.State();
 			string strBack = GameRun.Play("click ForwardButton", "click CloseButton", "look");
 
 			Assert.Contains("button: ForwardButton", strTutorial);
@@ -182,7 +182,7 @@ namespace Braingame.Tests
 			Assert.Contains("button: ForwardButton", strScience);
 			Assert.Equal(WS_STATE.WS_SCI_BG, eScience);
 			Assert.DoesNotContain("button: ForwardButton", strBack);
-			Assert.Equal(WS_STATE.WS_SINGLE_GAME, GameRun.Find<WS_ControlCenter>("WS_ControlCenter").GetState());
+			Assert.Equal(WS_STATE.WS_SINGLE_GAME, GameRun.State());
 		}
 
 		[Fact]

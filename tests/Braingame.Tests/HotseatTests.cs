@@ -66,7 +66,7 @@ namespace Braingame.Tests
 			strLook = GameRun.Play("click final ok", "wait 2", "look");
 			Assert.DoesNotContain("HotseatRoot:", strLook);
 			Assert.Contains("button: ModeButton 1", strLook);
-			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, ((WS_ControlCenter)HelperFunctions.GetControlCenterObj().GetComponent(typeof(WS_ControlCenter))).GetState());
+			Assert.Equal(WS_STATE.WS_DISPLAY_CAT, GameRun.State());
 		}
 
 		[Fact]
