@@ -74,12 +74,11 @@ public class AnimFading : MonoBehaviour {
 
         // Apply color
         if(m_FadeObjectsList[i] != null) {
-          foreach(Transform transform in m_FadeObjectsList[i].GetComponentsInChildren(typeof(Transform))) {
-            Transform temp = (Transform)transform;
+          foreach(Transform child in m_FadeObjectsList[i].GetComponentsInChildren(typeof(Transform))) {
 
             // Transform child is either a TextMesh (we differentiate here)
             TextMesh text = null;
-            text = (TextMesh)temp.gameObject.GetComponent(typeof(TextMesh));
+            text = (TextMesh)child.gameObject.GetComponent(typeof(TextMesh));
 
             // Prepare fad color
             Color tempColor = m_FadeColor;
@@ -93,8 +92,8 @@ public class AnimFading : MonoBehaviour {
             }
 
             // Apply color
-            if(temp.renderer != null) {						
-              temp.renderer.material.color = m_FadeColor;
+            if(child.renderer != null) {						
+              child.renderer.material.color = m_FadeColor;
             }
 
             // Restore color
@@ -129,18 +128,17 @@ public class AnimFading : MonoBehaviour {
     for (int i=0; i<m_FadeObjectsList.Count; i++) {
       if (m_FadeObjectsList[i] == null) continue;
 
-      foreach(Transform transform in m_FadeObjectsList[i].GetComponentsInChildren(typeof(Transform))) {
-        Transform temp = (Transform)transform;
+      foreach(Transform child in m_FadeObjectsList[i].GetComponentsInChildren(typeof(Transform))) {
         // Transform child is either a TextMesh (we differentiate here)
         TextMesh text = null;
-        text = (TextMesh)temp.gameObject.GetComponent(typeof(TextMesh));
-        if(temp.renderer != null) {			
+        text = (TextMesh)child.gameObject.GetComponent(typeof(TextMesh));
+        if(child.renderer != null) {			
           // If it is no text
           if (text == null) {
-            temp.renderer.material.color = colorStart;
+            child.renderer.material.color = colorStart;
           }
           else {				
-            temp.renderer.material.color = text.renderer.material.color;
+            child.renderer.material.color = text.renderer.material.color;
           }
         }
       }
