@@ -186,7 +186,7 @@ namespace Braingame.Tests
 		}
 
 		/// <summary>Rock, paper, scissors: the symbol (0..2) that meets the shown condition, or one that does not.</summary>
-		private static int Choice(string strLook, bool bRight)
+		private static int Choice(string strLook, bool bCorrect)
 		{
 			int iLeft = Array.IndexOf(s_astrSymbols, Regex.Match(strLook, @"picture: m_plane1 (\w+)").Groups[1].Value);
 			Match right = Regex.Match(strLook, @"picture: m_plane2 (\w+)");
@@ -197,7 +197,7 @@ namespace Braingame.Tests
 			for (int i = 0; i < 3; i++)
 			{
 				bool[] abMeets = { Beats(iLeft, i), i == iLeft, Beats(i, iLeft), Beats(i, iWinner), Beats(i, iLoser), Beats(iWinner, i), Beats(iLoser, i), !Beats(i, iLeft) && !Beats(i, iRight), !Beats(iLeft, i) && !Beats(iRight, i) };
-				if (abMeets[iCondition] == bRight)
+				if (abMeets[iCondition] == bCorrect)
 				{
 					return i;
 				}
@@ -212,7 +212,7 @@ namespace Braingame.Tests
 
 		/// <summary>Point of view: a shown direction button whose side of the map puts each landmark on the side of the
 		/// panorama where it is seen (or one that does not).</summary>
-		private static int Direction(string strLook, bool bRight)
+		private static int Direction(string strLook, bool bCorrect)
 		{
 			Dictionary<string, float> dicPanorama = View(strLook, "PanoramaCam", 0);
 			Dictionary<string, float> dicEast = View(strLook, "BirdCam", 0), dicNorth = View(strLook, "BirdCam", 1);
@@ -226,7 +226,7 @@ namespace Braingame.Tests
 					float fSeen;
 					bFits &= dicPanorama.TryGetValue(strLandmark, out fSeen) && Sign(dicNorth[strLandmark] * dEast - dicEast[strLandmark] * dNorth) == Sign(fSeen);
 				}
-				if (bFits == bRight)
+				if (bFits == bCorrect)
 				{
 					return iDirection;
 				}
