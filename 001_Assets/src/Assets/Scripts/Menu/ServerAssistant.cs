@@ -64,15 +64,13 @@ public class ServerAssistant
 	/// <summary>Ident of the challenge running now, "" when there is none.</summary>
 	public static string IsChallengeAvailable(Hashtable result)
 	{
-		string strIdent = (string)result[KEY_CHALLENGE];
-		return strIdent != null ? strIdent : "";
+		return (string)result[KEY_CHALLENGE] ?? "";
 	}
 
 	/// <summary>Latest version number of the game, "" when unknown.</summary>
 	public static string GetVersionNumber(Hashtable result)
 	{
-		string strVersion = (string)result[KEY_VERSION];
-		return strVersion != null ? strVersion : "";
+		return (string)result[KEY_VERSION] ?? "";
 	}
 
 	public static bool IsOnlineChallengeResultAvailable(Hashtable result)
