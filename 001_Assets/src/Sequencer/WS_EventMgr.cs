@@ -323,14 +323,7 @@ public class WS_EventMgr : MonoBehaviour {
 			
 			if(!bError)
 			{
-				if(iSequenceStep == iMaxSteps)
-				{
-					print ( "info: last sequence step reached");						
-				}
-				else
-				{
-					this.strCallbackFunction = strCallbackFunction;
-				}
+				this.strCallbackFunction = strCallbackFunction;
 				TriggerEvent(((EventSequenceInput)CurrentSequence).m_Events[iSequenceStep], false);
 			}
 			else
