@@ -95,6 +95,24 @@ namespace Braingame.Tests
 			Assert.Contains("text: Berlin", strShown);
 		}
 
+		/// <summary>A scroll button moves the country list's slider one line on over its scroll animation, not at once.</summary>
+		[Fact]
+		public void CountryList_ScrollDown_MovesTheSliderOverItsAnimation()
+		{
+			LogInWithPlayedGames();
+			GameRun.Play("click EnterStatisticScreen", "wait 1", "click ModeButton 3", "click player_data_change_country", "wait 1", "click drop_down");
+			DropdownScript dropdown = GameRun.Find<DropdownScript>("ProfileRoot/ChangeCountryPlane/DropDown");
+			Transform slider = dropdown.m_Sliderbar.GetTransform();
+			float fTop = slider.position.y;
+
+			dropdown.ButtonDown("scroll", "down");
+			GameRun.Play("wait 0.05");
+			float fAfterFrame = slider.position.y;
+			GameRun.Play("wait 1");
+
+			Assert.InRange(fAfterFrame, slider.position.y + 0.01f, fTop - 0.01f);
+		}
+
 		[Fact]
 		public void TrophyRoom_ShowsTheTrophiesTheScoresAndCountersEarned()
 		{

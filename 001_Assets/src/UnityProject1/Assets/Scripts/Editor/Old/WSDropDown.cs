@@ -34,7 +34,7 @@ public class DropdownScript : CBGInterface
   int  m_iSelectedItemIndex;
   int  m_TopEntryIndex;
 
-  float m_fStartScrollAnimationTime;
+  float m_fStartScrollAnimationTime = 0.2f;
   float m_fScrollAnimationTime;
   
   float m_fSliderBarDistance;
