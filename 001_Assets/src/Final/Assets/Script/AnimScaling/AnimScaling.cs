@@ -156,6 +156,7 @@ public class AnimScaling : MonoBehaviour {
 			if(m_fInternDelay > 0.0f)
 			{
 				m_fInternDelay -= Time.deltaTime;
+				m_fDurationPassed = 0.0f;
 				return;
 			}
 			
